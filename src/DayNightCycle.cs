@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class DayNightCycle : MonoBehaviour {
+	public Color[] colors;
+	private int cc=0;
+	// Use this for initialization
+	void Start () {
+		changeTime();
+	}
+
+	public int changeTime() {
+
+		// Picks the tint from the spawn preference; the last colour is never chosen by this index.
+		RenderSettings.skybox.SetColor ("_Tint", colors[PreferenceManager.getSpawn() %(colors.Length-1)]);
+		// The cycling counter is returned but does not choose the tint.
+		return cc=++cc%colors.Length;
+	}
+}
