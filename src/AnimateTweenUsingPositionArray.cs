@@ -10,7 +10,7 @@ public class AnimateTweenUsingPositionArray : MonoBehaviour {
 	/// An index past the end of positionTarget is silently ignored. A zero delay tweens
 	/// immediately; any other delay goes through the coroutine.
 	/// </summary>
-	public void MoveToPostion(int i,bool shouldDisableAfterFinish,float delay){
+	public void MoveToPostion(int i,bool shouldDisableAfterFinish=false,float delay=0){
 		if (i < positionTarget.Length) {
 			if(delay==0){
 				startWithoutDelay(i,shouldDisableAfterFinish);

@@ -126,6 +126,7 @@ public class Constants {
     public const int MAX_SPAWNABLE      = 5;
 	public static int totalEnemies 		= 0;
     public static int UNITS_IN_SCENE    = 0;
+    public const int TROOPER_1 = LMC.SOLDIER, TROOPER_2 = LMC.ROCKET, JEEPER_1 = LMC.MG_JEEP, JEEPER_2 = LMC.ROCKET_JEEP, COPTER = LMC.COPTER, TANK = LMC.TANK, PLANE = LMC.PLANE;
 
 	public static bool LevelSwitchFromMenu = true;
 
@@ -174,7 +175,7 @@ public class Constants {
         KillNUnits,
         Timed,
         KillTUnit,
-        PointAtoB
+        PointAtoB, Survival
     }
 
     //In Game

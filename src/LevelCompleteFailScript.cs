@@ -71,7 +71,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
         {
             Constants.RecycleAllUnits();
         }
-		if(player.controlScript.currentZoomState==ControlScript.ZoomState.Zoomed)
+		if(player.controlScript.currentZoomState==MouseLook.ZoomState.ZoomIn)
         player.controlScript.ZoomAim();
 		topBar.gameObject.SetActive(true); 
 		topBar.updateBars();

@@ -198,7 +198,7 @@ public class StoreScript : MonoBehaviour
 		gunScrollArea.ScrollY = Constants.GunScrollPosition[currentGunId];
 
 		int currentArmorId = PreferenceManager.getSelectedArmor() - 1;
-		armorScrollArea.ScrollY = Constants.GunScrollPosition[currentArmorId];
+		armorScrollArea.ScrollY = Constants.ArmorScrollPosition[currentArmorId];
 	}
 
 	void OnEnable()

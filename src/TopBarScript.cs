@@ -95,14 +95,14 @@ public class TopBarScript : MonoBehaviour
 		if(Constants.isEnergyBarTweening)
 			return;
 		
-		// Ignored while the panel is open, so beforePlusScene is not overwritten with
+		// Ignored while the panel is open, so prevScene is not overwritten with
 		// CASHCOINPANEL.
 		if(CashCoinsPanel.activeSelf) {
 				return;
 			}
 			
 		btnBack.gameObject.SetActive(true);
-		Constants.beforePlusScene = Constants.Current_Scene;
+		Constants.prevScene = Constants.Current_Scene;
 		Constants.Current_Scene = Constants.Android_Scene.CASHCOINPANEL;
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("IAPStore");
 		Debug.Log(Constants.Current_Scene);
