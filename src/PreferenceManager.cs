@@ -10,6 +10,8 @@ public class PreferenceManager
 	// and an airstrike (7 coins).
 	private const int START_CASH = 100;
 	private const int START_COINS = 7;
+	// The gameplay tutorial's air strike step needs one in stock.
+	private const int START_AIRSTRIKES = 1;
 
 	private static bool getFlag(string key) { return PlayerPrefs.GetInt(key, 0) == 1; }
 	private static void setFlag(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
@@ -98,9 +100,9 @@ public class PreferenceManager
 	public static void setIsArmorUnLocked(int id, bool value) { setFlag("ArmorUnLocked" + id, value); }
 
 	// Airstrikes and med kits held
-	public static int GetAirstrikeCount() { return getInt("AirstrikeCount", 0); }
+	public static int GetAirstrikeCount() { return getInt("AirstrikeCount", START_AIRSTRIKES); }
 	public static void SetAirstrikeCount(int count) { PlayerPrefs.SetInt("AirstrikeCount", count); }
-	public static void increaseAirstrike() { addInt("AirstrikeCount", 0, 1); }
+	public static void increaseAirstrike() { addInt("AirstrikeCount", START_AIRSTRIKES, 1); }
 	public static int GetMedKitCount() { return getInt("MedKitCount", 0); }
 	public static void SetMedKitsCount(int count) { PlayerPrefs.SetInt("MedKitCount", count); }
 	public static void increaseMedKits() { addInt("MedKitCount", 0, 1); }
