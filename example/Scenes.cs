@@ -63,11 +63,12 @@ public static class Scenes
 		}
 	}
 
-	// The first scene: GameState loads "Menus" 0.1 s after it wakes.
+	// The first scene: GameState loads "Menus" 0.1 s after it wakes; Ad starts the ad session once.
 	public static void Splash()
 	{
 		Add<GameState>("GameState", null);
 		Add<FuelPushServiceHandler>("FuelPushServiceHandler", null).tag = "FuelServiceManager";
+		Add<Ad>("Ad", null);
 		Fill();
 	}
 
