@@ -11,7 +11,7 @@ using Xunit;
 public class AdsTests
 {
 	static readonly string[] ToRound = { "wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 3" };
-	static readonly string[] PlayUntilFailed = { "tap Store OnBack", "wait 3", "tap TotalUnitsDialogue onYes", "wait 60" };
+	static readonly string[] PlayUntilFailed = { "tap Store OnBack", "wait 3", "tap TotalUnitsDialogue onYes", "wait 45" };
 
 	static void Played()
 	{
