@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 
@@ -69,15 +73,43 @@ public static class TestGame
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
-	// Static fields of the game's classes back to their initial values, and the handlers that
-	// the game hung on the stand-ins' static events dropped, as a new process would have them.
+	// Static fields of the game's classes and of the SDK stand-ins back to the values they had
+	// before the first test, as a new process would have them (a type's initializer runs only
+	// once, so the first values are kept and put back).
+	static List<KeyValuePair<FieldInfo, object>> initial;
+
 	static void ResetStatics()
 	{
-		foreach (var t in typeof(Constants).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
-		foreach (var t in typeof(Engine).Assembly.GetTypes())
-			if (!t.ContainsGenericParameters) foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && f.Name != "SceneLoader") f.SetValue(null, null);
-		MoPubManager.INTERSTITIAL_AD_STATE = MoPubManager.INTERSTITIAL_STATES.NotLoaded;
+		if (initial == null)
+		{
+			initial = new List<KeyValuePair<FieldInfo, object>>();
+			var types = typeof(Constants).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()
+				.Where(t => t.Namespace != "UnityEngine" || t == typeof(Social)));
+			foreach (var t in types.Where(t => !t.ContainsGenericParameters))
+			{
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+		}
+		foreach (var p in initial)
+		{
+			object now = p.Key.GetValue(null), first = p.Value;
+			if (!p.Key.IsInitOnly) p.Key.SetValue(null, Copy(first));
+			else if (now is Array) Array.Copy((Array)first, (Array)now, ((Array)first).Length);
+			else if (now is IDictionary) { ((IDictionary)now).Clear(); foreach (DictionaryEntry e in (IDictionary)first) ((IDictionary)now).Add(e.Key, e.Value); }
+			else if (now is IList) { ((IList)now).Clear(); foreach (var e in (IList)first) ((IList)now).Add(e); }
+			else if (first != null && !(now is UnityEngine.Object) && !(now is IEnumerable))
+				foreach (var f in now.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(now, f.GetValue(first));
+		}
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array) return ((Array)value).Clone();
+		if (value is IList || value is IDictionary) return Activator.CreateInstance(value.GetType(), value);
+		if (value == null || value is string || value.GetType().IsValueType || value is Delegate || value is UnityEngine.Object || value is IEnumerable) return value;
+		return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 	}
 }
