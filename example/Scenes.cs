@@ -27,6 +27,7 @@ public static class Scenes
 		{ "StoreScript.viewPanelArmor", new object[] { 9 } }, { "StoreScript.ArmorLocks", new object[] { 9 } },
 		{ "StoreScript.ArmorSelected", new object[] { 9 } },
 		{ "OneTimeScript.Guns", new object[] { 3 } },
+		{ "MainMenu.SigIn_Btn", new object[] { 1, 1 } },
 		{ "SwitchScreenScript.infoText", new object[] { 1 } },
 		{ "MouseLook.gunLeftSound", new object[] { 11 } }, { "MouseLook.gunRightSound", new object[] { 11 } },
 		{ "AnimateTweenUsingPositionArray.positionTarget", new object[] { 2 } },
@@ -75,6 +76,10 @@ public static class Scenes
 	{
 		var menu = Add<MainMenu>("MainMenu", null);
 		menu.tag = Constants.T_MENU;
+		// The bottom bar starts out of sight (its position 1); MainMenu.Start slides it in to position 0.
+		menu.BootomBar = Add<AnimateTweenUsingPositionArray>("BottomBar", menu.transform);
+		menu.BootomBar.positionTarget = new[] { Vector3.zero, new Vector3(0, -2, 0) };
+		menu.BootomBar.transform.localPosition = menu.BootomBar.positionTarget[1];
 		var topBar = Screens(null, false);
 		menu.StorePrefab = topBar.Store;
 		menu.levelMap = topBar.LevelSelect;
