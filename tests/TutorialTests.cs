@@ -52,6 +52,9 @@ public class TutorialTests
 		Assert.Equal("paused|bg fireDialogue|", State(t));
 		log += TestGame.Run("tap TutorialPanel OnFireContinuePressed");
 		Assert.Equal("run|FireArrow|FireButton", State(t));
+		// The HUD is up, without the round's opening dialog of a played level.
+		Assert.True(player.HUDItems.activeSelf);
+		Assert.False(player.TotalUnitsDialogue.activeSelf);
 		log += FireUntil(1);
 		Assert.Equal("run||FireButton", State(t));
 		log += TestGame.Run("wait 1.1") + FireUntil(2) + TestGame.Run("wait 1.1");
@@ -75,7 +78,8 @@ public class TutorialTests
 		log += TestGame.Run("tap Hud onCrouch");
 		Assert.Equal("run||FireButton", State(t));
 		// The two last units cannot be hurt until the player stands up again.
-		log += TestGame.Run("tap PlayerCamera onDown", "wait 4", "tap PlayerCamera onUp", "wait 1.1");
+		var aimed = TestGame.Run("tap PlayerCamera onDown", "wait 2", "show", "wait 2", "tap PlayerCamera onUp", "wait 1.1");
+		Assert.Contains("crosshair: Soldier(Clone)", aimed);
 		Assert.Equal(6, Kills);
 		Assert.Equal("paused|bg crouchUpDialogue|FireButton courchBtn", State(t));
 		log += TestGame.Run("tap TutorialPanel OnCrouchUpContinuePressed");
