@@ -91,6 +91,7 @@ public class TutorialTests
 		log += TestGame.Run("wait 3.1");
 		Assert.Equal("paused|bg tutorialCompleteDialog|FireButton", State(t));
 		Assert.True(PreferenceManager.getGameTutorialShowin());
+		Assert.Equal(8, Constants.totalSpawn);
 		// The units fired at the player all along, and did no harm.
 		Assert.Equal(PreferenceManager.getPlayeHealth(), player.getHealth());
 		log += TestGame.Run("tap TutorialPanel onTutorialContinuePressed");
