@@ -63,10 +63,11 @@ public static class Scenes
 		}
 	}
 
-	// The first scene: GameState loads "Menus" 0.1 s after it wakes.
+	// The first scene: GameState loads "Menus" 0.1 s after it wakes. The energy it keeps across
+	// scenes (read once from the saved time, refilled by the frames) sits on its kept object.
 	public static void Splash()
 	{
-		Add<GameState>("GameState", null);
+		Add<GameState>("GameState", null, true, typeof(EnergyHandler));
 		Add<FuelPushServiceHandler>("FuelPushServiceHandler", null).tag = "FuelServiceManager";
 		Fill();
 	}
@@ -182,7 +183,6 @@ public static class Scenes
 	// panel and one-time offer. In gameplay they start hidden until the game opens them.
 	static TopBarScript Screens(Transform ui, bool gameplay)
 	{
-		Add<EnergyHandler>("EnergyHandler", null);
 		var topBar = Add<TopBarScript>("TopBar", ui, !gameplay, typeof(AnimateTweenUsingPositionArray));
 		Under(topBar.transform, topBar, "txtCashCount", "txtGemCount", "txtLevelCount");
 		topBar.txtCashCount.text = topBar.txtGemCount.text = "0";
