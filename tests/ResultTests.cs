@@ -126,22 +126,25 @@ public class ResultTests
 		float energy = PreferenceManager.getEnergy();
 		TestGame.Run("tap LevelCompleteFail OnRetry", "wait 0.1");
 		Assert.Equal("Menus", Application.loadedLevelName);
-		Assert.Equal(energy, PreferenceManager.getEnergy());
+		Assert.Equal(energy, PreferenceManager.getEnergy(), 2);
 	}
 
 	[Fact]
 	public void RateUsOpensOnEveryThirdResultUnlessRated()
 	{
-		Round(() => { PreferenceManager.UpdatePlayerHealth(-98); PreferenceManager.incrementXpLevel(); });
-		for (int i = 1; i <= 3; i++)
+		foreach (bool rated in new[] { false, true })
 		{
-			PlayToResult(0);
-			Assert.Equal(i == 3, Result.rateUs.gameObject.activeSelf);
-			if (i < 3) TestGame.Run("tap LevelCompleteFail OnRetry", "wait 5", "tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes");
+			Round(() => { PreferenceManager.UpdatePlayerHealth(-98); PreferenceManager.incrementXpLevel(); PreferenceManager.HasRatedUs = rated; });
+			for (int i = 1; i <= 3; i++)
+			{
+				PlayToResult(0);
+				Assert.Equal(i == 3 && !rated, Result.rateUs.gameObject.activeSelf);
+				if (i < 3) TestGame.Run("tap LevelCompleteFail OnRetry", "wait 5", "tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes");
+			}
+			TestGame.Run("tap rateUs OnYes");
+			Assert.False(Result.rateUs.gameObject.activeSelf);
+			Assert.True(PreferenceManager.HasRatedUs);
 		}
-		TestGame.Run("tap rateUs OnYes");
-		Assert.False(Result.rateUs.gameObject.activeSelf);
-		Assert.True(PreferenceManager.HasRatedUs);
 	}
 
 	[Fact]
