@@ -79,14 +79,9 @@ public class MenuTests
 		ToMenu();
 		TestGame.Run("tap MainMenu OnPlayButtonPressed");
 		Constants.LevelSwitchFromMenu = false;
-		try
-		{
-			TestGame.Run("tap TopBar OnBackClicked", "wait 0.1");
-			Assert.NotNull(Active("LevelSelect"));
-			Assert.Equal(Constants.Android_Scene.LEVELSELECT, Constants.Current_Scene);
-		}
-		// TestGame's reset of static fields does not bring this one back.
-		finally { Constants.LevelSwitchFromMenu = true; }
+		TestGame.Run("tap TopBar OnBackClicked", "wait 0.1");
+		Assert.NotNull(Active("LevelSelect"));
+		Assert.Equal(Constants.Android_Scene.LEVELSELECT, Constants.Current_Scene);
 	}
 
 	[Fact]
@@ -116,24 +111,15 @@ public class MenuTests
 	[Fact]
 	public void SignInSavesLoginLoadsAchievementsAndHidesTheButton()
 	{
-		try
-		{
-			ToMenu();
-			Assert.NotNull(Active("SigIn_Btn"));
-			string log = TestGame.Run("tap MainMenu OnLoginPressed", "tap MainMenu OnLeaderBoardPressed", "tap MainMenu OnAchievementsPressed");
-			Assert.Contains("Social: load achievements", log);
-			Assert.Null(Active("SigIn_Btn"));
-			Assert.Contains("Social: show leaderboard", log);
-			Assert.Contains("Social: show achievements", log);
-			TestGame.Restart();
-			Assert.True(PreferenceManager.HasLogIn);
-		}
-		finally
-		{
-			// The stand-in's user stays signed in for the process; a new process starts signed out.
-			var user = Social.localUser;
-			user.GetType().GetProperty("authenticated").SetValue(user, false);
-		}
+		ToMenu();
+		Assert.NotNull(Active("SigIn_Btn"));
+		string log = TestGame.Run("tap MainMenu OnLoginPressed", "tap MainMenu OnLeaderBoardPressed", "tap MainMenu OnAchievementsPressed");
+		Assert.Contains("Social: load achievements", log);
+		Assert.Null(Active("SigIn_Btn"));
+		Assert.Contains("Social: show leaderboard", log);
+		Assert.Contains("Social: show achievements", log);
+		TestGame.Restart();
+		Assert.True(PreferenceManager.HasLogIn);
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,18 +7,8 @@ using Xunit;
 public class ResultTests
 {
 	// From the main menu into level 1's waves, with the store's Play and the mission intro's onYes.
-	// TestGame's reset leaves the game's statics as the last test left them (a type initializer
-	// does not run again on .NET 10), so what these jobs read is set back here: the static events
-	// (their handlers' objects were dropped without OnDisable), the pause, the round counters and
-	// the rate-us counter.
 	static void Round(Action save = null)
 	{
-		foreach (var t in typeof(Constants).Assembly.GetTypes())
-			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !t.ContainsGenericParameters) f.SetValue(null, null);
-		Methods.resumeGame();
-		Constants.reset();
-		Constants.RATEUS_COUNTER = 0;
 		TestGame.StartPlayed(save);
 		TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5",
 			"tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes");
