@@ -149,6 +149,9 @@ public static class Scenes
 		look.Player = player.gameObject;
 		look.FireButton = hud.TutorialPanel.GetComponent<TutorialScript>().btnFire.GetComponent<tk2dSprite>();
 		player.guns = look.GunParent = Obj("guns", look.transform, true);
+		// The shield rests scaled to nothing: enableShield grows it to 1, disableShield shrinks it to 0.
+		player.shield = Obj("shield", player.transform, true);
+		player.shield.transform.localScale = Vector3.zero;
 		var mines = Add<PowerMineScript>("Mines", player.transform);
 		mines.minePoints = Points("minePoints", mines.transform, -1, 10, -3, 0, 3);
 		Add<tk2dFadingScript>("FadeOverlay", ui);
@@ -242,6 +245,8 @@ public static class Scenes
 		Trigger(bomb.particles.gameObject);
 		var missile = Add<LaserMissile>("LaserMissile", null, false, typeof(AudioSource));
 		missile.collider = Obj(Constants.L_M_EXPLOSION, missile.transform, true, typeof(BoxCollider)).GetComponent<BoxCollider>();
+		// The blast reaches the 2 units from its target at which LaserMissile explodes.
+		missile.collider.size = new Vector3(4, 4, 4);
 		Trigger(missile.collider.gameObject);
 		Trigger(Add<MineItemScript>(Constants.N_MINE, null, false, typeof(BoxCollider)).gameObject);
 		// Flight and fire values of the prefabs (scene data the code does not hold).
