@@ -258,7 +258,7 @@ public class HudScript : MonoBehaviour {
 	{
 		if(currentPower>=pMinesPower)
 		{
-			currentPower-=pAirstrikePower;
+			currentPower-=pMinesPower;
 			mine.deployMines();
 			Methods.playSound(minePlotSound);
 		}
