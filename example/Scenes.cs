@@ -68,6 +68,7 @@ public static class Scenes
 	{
 		Add<GameState>("GameState", null);
 		Add<FuelPushServiceHandler>("FuelPushServiceHandler", null).tag = "FuelServiceManager";
+		Add<EnvironmentLoader>("EnvironmentLoader", null);
 		Fill();
 	}
 
@@ -112,6 +113,10 @@ public static class Scenes
 		hud.hudCamera = hud.GetComponent<tk2dCamera>();
 		var items = Obj("hudItems", hud.transform, false).transform;
 		hud.hudItems = items.gameObject;
+		// Bob values (scene data; speed within the script's Range 1..4).
+		hud.bobScript = Add<BobbingScript>("bobScript", hud.transform);
+		hud.bobScript.speed = 1;
+		hud.bobScript.height = 0.1f;
 		Under(items, hud, "txtCash", "txtCoin", "txtLvl", "airstrikeCount", "medKitCount", "HealthBar", "PowerBar", "countPanel", "timePanel", "pAbPanel");
 		Under(hud.countPanel.transform, hud, "txtEnemyCount");
 		Under(hud.pAbPanel.transform, hud, "pAb_unitsToKill", "pAb_escapeCount");
@@ -236,7 +241,9 @@ public static class Scenes
 		var rocket = Add<EnemyRocketScript>("Rocket", null, false, typeof(AudioSource));
 		rocket.tag = "Rocket";
 		Add<FireEffectParticleScript>("FireEffect", null, false);
-		Add<Bullet>("Bullet", null, false);
+		var bullet = Add<Bullet>("Bullet", null, false, typeof(SphereCollider));
+		bullet.GetComponent<SphereCollider>().isTrigger = true;
+		bullet.explosionPrefab = Add<Explosion>("Explosion", null, false);
 		var bomb = Add<AirStrikeBomb>("AirStrikeBomb", null, false, typeof(MeshRenderer), typeof(AudioSource));
 		bomb.particles = Obj(Constants.N_A_EXPLOSION, bomb.transform, true, typeof(SphereCollider), typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
 		Trigger(bomb.particles.gameObject);
@@ -248,6 +255,8 @@ public static class Scenes
 		rocket.movementSpeed = missile.movementSpeed = 20;
 		rocket.rotationSpeed = missile.rotationSpeed = 5;
 		rocket.blastTime = missile.blastTime = 1;
+		bullet.explosionPrefab.duration = 0.5f;
+		bullet.explosionPrefab.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 	}
 
 	// An enemy: its collider, a child collider named "Head", a Rigidbody (so that a ray hitting

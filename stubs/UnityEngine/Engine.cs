@@ -58,6 +58,7 @@ namespace UnityEngine
 			}
 			Physics.CheckTriggers();
 			ForEach("LateUpdate");
+			ForEach("OnGUI");
 			endOfFrame = true;
 			Resume(typeof(WaitForEndOfFrame));
 			endOfFrame = false;
