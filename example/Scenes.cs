@@ -148,6 +148,9 @@ public static class Scenes
 		look._cam = look.GetComponent<Camera>();
 		look.Player = player.gameObject;
 		look.FireButton = hud.TutorialPanel.GetComponent<TutorialScript>().btnFire.GetComponent<tk2dSprite>();
+		// The first section's aim limits (LevelSwitchHandler sets them only when a later section is entered).
+		look.minimumX = -60;
+		look.maximumX = 50;
 		player.guns = look.GunParent = Obj("guns", look.transform, true);
 		var mines = Add<PowerMineScript>("Mines", player.transform);
 		mines.minePoints = Points("minePoints", mines.transform, -1, 10, -3, 0, 3);
@@ -263,7 +266,9 @@ public static class Scenes
 		e.Head.transform.localPosition = new Vector3(0, 1.25f, 0);
 		e.Head.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
 		// Move and fire values (scene data the code does not hold).
-		e.fireRate = e.startDelay = e.recycleDelay = 1;
+		e.fireRate = e.startDelay = 1;
+		// Long enough for the longest death (a copter falls for 3 s) and for setkillShot's 1.2 s wait.
+		e.recycleDelay = 3;
 		e.fireDamage = 2;
 		e.moveSpeed = e.rotationSpeed = 5;
 		e.movementSpeed = 20;
