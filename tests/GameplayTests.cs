@@ -9,8 +9,17 @@ public class GameplayTests
 	// A player with the gameplay tutorial done opens the saved level: store, Play, mission intro.
 	static string Enter(int level = 1, int missionCounter = 0, Action save = null)
 	{
-		TestGame.StartPlayed(() => { PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); });
+		TestGame.StartPlayed(() => { DropGameEvents(); PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); });
 		return TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "tap Store OnBack", "wait 4", "show");
+	}
+
+	// Engine.Reset sends no OnDisable, so the last test's scripts stay on the game's static events
+	// (TestGame drops only the stand-ins' ones): drop them as a new process would have them.
+	static void DropGameEvents()
+	{
+		foreach (var t in typeof(Constants).Assembly.GetTypes())
+			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !t.ContainsGenericParameters) f.SetValue(null, null);
 	}
 
 	static List<EnemyScript> Alive()
@@ -49,7 +58,7 @@ public class GameplayTests
 	[Fact]
 	public void RoundStartsAtTheFirstSectionAndWaitsForTheMissionIntro()
 	{
-		TestGame.StartPlayed();
+		TestGame.StartPlayed(DropGameEvents);
 		var shown = TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "show");
 		var level = TestGame.Find<LevelSwitchHandler>();
 		Assert.True(Vector3.Distance(level.levelStartingPositions[0].position, TestGame.Find<PlayerScript>().transform.position) < 0.01f);
@@ -65,5 +74,62 @@ public class GameplayTests
 		TestGame.Run("tap TotalUnitsDialogue onYes", "wait 3.2");
 		Assert.Single(Alive());
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void AimedShotsTakeTheGunsDamageAtItsRateAndHeadshotsMore()
+	{
+		Enter();
+		TestGame.Run("tap TotalUnitsDialogue onYes", "wait 3.2");
+		var soldier = Alive().Single();
+		Assert.Equal(50.4f, soldier.health, 3);
+		Aim(soldier.transform.position);
+		Assert.Contains("crosshair: Soldier(Clone)", TestGame.Run("show"));
+		TestGame.Run("tap PlayerCamera onDown", "wait 0.1");
+		Assert.Equal(50.4f - 6, soldier.health, 3);
+		TestGame.Run("wait 0.3");
+		Assert.Equal(50.4f - 12, soldier.health, 3);
+		TestGame.Run("tap PlayerCamera onUp", "wait 12");
+		Aim(soldier.transform.position + new Vector3(0, 1.25f, 0));
+		Assert.Contains("crosshair: Head of Soldier(Clone)", TestGame.Run("show"));
+		TestGame.Run("tap PlayerCamera onDown", "wait 0.1");
+		Assert.Equal(50.4f - 12 - 16 - 6, soldier.health, 3);
+		TestGame.Run("wait 0.3");
+		Assert.Equal(1, PreferenceManager.getHeadShots());
+		Assert.True(TestGame.Find<HudScript>().headShot.activeSelf);
+		Assert.False(soldier.gameObject.activeSelf && soldier.health > 0);
+		// The view turns only within the section's limits.
+		TestGame.Run("tap PlayerCamera onUp", "touch Touchpad -200 100", "wait 0.1");
+		Assert.Equal(new Vector3(-60, -60, 0), Signed3(TestGame.Find<MouseLook>().transform.localEulerAngles));
+		TestGame.Run("touch Touchpad 400 -200", "wait 0.1");
+		Assert.Equal(new Vector3(60, 50, 0), Signed3(TestGame.Find<MouseLook>().transform.localEulerAngles));
+	}
+
+	static Vector3 Signed3(Vector3 e) { return new Vector3((float)Math.Round(Signed(e.x)), (float)Math.Round(Signed(e.y)), (float)Math.Round(Signed(e.z))); }
+
+	[Fact]
+	public void KillingAKillNLevelsUnitsPaysBonusesPlaysTheKillShotAndCompletesIt()
+	{
+		Enter();
+		TestGame.Run("tap TotalUnitsDialogue onYes");
+		float slowest = 1;
+		var dead = new HashSet<EnemyScript>();
+		bool pooledAgain = false;
+		Hunt(70, () =>
+		{
+			slowest = Math.Min(slowest, Time.timeScale);
+			foreach (var e in dead) pooledAgain |= !e.gameObject.activeSelf && !TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf;
+			dead.UnionWith(Engine.AllObjects.Where(g => g.activeInHierarchy && g.tag == Constants.T_ENEMY).Select(g => g.GetComponent<EnemyScript>()).Where(e => e.health <= 0));
+		});
+		Assert.Equal(0.01f, slowest, 3);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(8, Constants.kill_count_soldier);
+		Assert.InRange(Constants.killBonus, 8 * 5, 8 * 6);
+		Assert.True(pooledAgain);
+		Assert.Equal(6, Engine.AllObjects.Count(g => g.name == "Soldier(Clone)"));
+		var result = TestGame.Run("show");
+		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
+		Assert.Contains("EnemyScoreText: 8/8", result);
+		Assert.Equal(2, PreferenceManager.getLevelNumber());
 	}
 }
