@@ -9,17 +9,27 @@ public class GameplayTests
 	// A player with the gameplay tutorial done opens the saved level: store, Play, mission intro.
 	static string Enter(int level = 1, int missionCounter = 0, Action save = null)
 	{
-		TestGame.StartPlayed(() => { DropGameEvents(); PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); });
+		TestGame.StartPlayed(() => { ResetGame(); PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); });
 		return TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "tap Store OnBack", "wait 4", "show");
 	}
 
-	// Engine.Reset sends no OnDisable, so the last test's scripts stay on the game's static events
-	// (TestGame drops only the stand-ins' ones): drop them as a new process would have them.
-	static void DropGameEvents()
+	// The game's static fields as the process loaded them. TestGame's re-run of the static
+	// initializers leaves them as the last test left them (a static constructor runs only once),
+	// and Engine.Reset sends no OnDisable, so scripts of the last test stay on static events.
+	static readonly List<KeyValuePair<System.Reflection.FieldInfo, object>> statics = new List<KeyValuePair<System.Reflection.FieldInfo, object>>();
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void KeepStatics()
 	{
 		foreach (var t in typeof(Constants).Assembly.GetTypes())
-			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !t.ContainsGenericParameters) f.SetValue(null, null);
+			if (!t.ContainsGenericParameters)
+				foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+					if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<System.Reflection.FieldInfo, object>(f, f.GetValue(null)));
+	}
+
+	static void ResetGame()
+	{
+		foreach (var s in statics) s.Key.SetValue(null, s.Value);
 	}
 
 	static List<EnemyScript> Alive()
@@ -43,7 +53,8 @@ public class GameplayTests
 	static string Hunt(float seconds, Action step = null)
 	{
 		var log = TestGame.Run("tap PlayerCamera onDown");
-		for (float t = 0; t < seconds && Time.timeScale > 0 || GameObject.Find("newUnitDialogue") != null; t += 0.1f)
+		var result = TestGame.Find<HudScript>().levelFailComplete.gameObject;
+		for (float t = 0; t < seconds && !result.activeSelf || GameObject.Find("newUnitDialogue") != null; t += 0.1f)
 		{
 			if (GameObject.Find("newUnitDialogue") != null) log += TestGame.Run("show", "tap newUnitDialogue onYes", "wait 1.6");
 			var look = TestGame.Find<MouseLook>().transform.position;
@@ -58,7 +69,7 @@ public class GameplayTests
 	[Fact]
 	public void RoundStartsAtTheFirstSectionAndWaitsForTheMissionIntro()
 	{
-		TestGame.StartPlayed(DropGameEvents);
+		TestGame.StartPlayed(ResetGame);
 		var shown = TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "show");
 		var level = TestGame.Find<LevelSwitchHandler>();
 		Assert.True(Vector3.Distance(level.levelStartingPositions[0].position, TestGame.Find<PlayerScript>().transform.position) < 0.01f);
@@ -176,5 +187,36 @@ public class GameplayTests
 		Assert.Equal(popups.Contains("Rocket Enemy"), PreferenceManager.IsEnemey1);
 		Assert.Contains("Title: LEVEL FAILED", TestGame.Run("show"));
 		Assert.Equal(3, PreferenceManager.getLevelNumber());
+	}
+
+	[Fact]
+	public void ATimedLevelCountsDownItsLevelTimeAndCompletesAtZero()
+	{
+		Assert.Contains("totalTime: 33 Seconds", Enter(1, 1));
+		Assert.Contains("txtTime: 00:33", TestGame.Run("tap TotalUnitsDialogue onYes", "wait 2", "show"));
+		Hunt(10);
+		Assert.Contains("txtTime: 00:2", TestGame.Run("show"));
+		Hunt(20);
+		Assert.False(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
+		Hunt(5);
+		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
+		Assert.Equal(2, PreferenceManager.getLevelNumber());
+		Assert.Equal(2, PreferenceManager.MissionTypeCounter);
+	}
+
+	[Fact]
+	public void OnLevelTenTheBossComesAfterTheWaveAndItsDeathCompletesTheLevel()
+	{
+		Enter(10, 1, () => { PreferenceManager.setIsGunUnLocked(11, true); PreferenceManager.setSelectedGun(11); PlayerPrefs.SetInt("PlayerHealth", 5000); });
+		TestGame.Run("tap TotalUnitsDialogue onYes");
+		EnemyBossScript boss = null;
+		float bossHealth = 0;
+		int left = -1;
+		var log = Hunt(400, () => { if (boss == null && (boss = TestGame.Find<EnemyBossScript>()) != null) { bossHealth = boss.health; left = LMC.g_enemyUnitsRemaining; } });
+		Assert.Equal(1, left);
+		Assert.Equal(300, bossHealth);
+		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
+		Assert.Contains("BossSocreText: 1/1", TestGame.Run("show"));
+		Assert.Equal(11, PreferenceManager.getLevelNumber());
 	}
 }
