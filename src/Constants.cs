@@ -273,7 +273,7 @@ public class Constants {
     }
 
     /// <summary>
-    /// Clears kill and total counters, cash, coins and stage bonus. It leaves killBonus, the PAB
+    /// Clears kill and total counters, cash, coins, stage bonus and kill bonus. It leaves the PAB
     /// counters and totalEnemies unchanged.
     /// </summary>
     public static void reset() {
@@ -302,6 +302,7 @@ public class Constants {
 
         currentCash = currentCoin = 0;
 		stageBonus = 0;
+		killBonus = 0;
 
 		UnitToKill_Count		= countReset;
 		

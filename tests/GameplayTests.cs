@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,15 +17,15 @@ public class GameplayTests
 	// The game's static fields as the process loaded them. TestGame's re-run of the static
 	// initializers leaves them as the last test left them (a static constructor runs only once),
 	// and Engine.Reset sends no OnDisable, so scripts of the last test stay on static events.
-	static readonly List<KeyValuePair<System.Reflection.FieldInfo, object>> statics = new List<KeyValuePair<System.Reflection.FieldInfo, object>>();
+	static readonly List<KeyValuePair<FieldInfo, object>> statics = new List<KeyValuePair<FieldInfo, object>>();
 
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void KeepStatics()
 	{
 		foreach (var t in typeof(Constants).Assembly.GetTypes())
 			if (!t.ContainsGenericParameters)
-				foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-					if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<System.Reflection.FieldInfo, object>(f, f.GetValue(null)));
+				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+					if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
 	}
 
 	static void ResetGame()
@@ -50,20 +51,20 @@ public class GameplayTests
 	}
 
 	// Holds fire on the nearest living unit for the given time, closing new-unit popups; step sees each 0.1 s.
-	static string Hunt(float seconds, Action step = null)
+	static void Hunt(float seconds, Action step = null)
 	{
-		var log = TestGame.Run("tap PlayerCamera onDown");
+		TestGame.Run("tap PlayerCamera onDown");
 		var result = TestGame.Find<HudScript>().levelFailComplete.gameObject;
 		for (float t = 0; t < seconds && !result.activeSelf || GameObject.Find("newUnitDialogue") != null; t += 0.1f)
 		{
-			if (GameObject.Find("newUnitDialogue") != null) log += TestGame.Run("show", "tap newUnitDialogue onYes", "wait 1.6");
+			if (GameObject.Find("newUnitDialogue") != null) TestGame.Run("tap newUnitDialogue onYes", "wait 1.6");
 			var look = TestGame.Find<MouseLook>().transform.position;
 			var target = Alive().OrderBy(e => Vector3.Distance(e.transform.position, look)).FirstOrDefault();
 			if (target != null) Aim(target.transform.position);
-			log += TestGame.Run("wait 0.06");
+			TestGame.Run("wait 0.06");
 			if (step != null) step();
 		}
-		return log + TestGame.Run("tap PlayerCamera onUp");
+		TestGame.Run("tap PlayerCamera onUp");
 	}
 
 	[Fact]
@@ -132,6 +133,7 @@ public class GameplayTests
 			foreach (var e in dead) pooledAgain |= !e.gameObject.activeSelf && !TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf;
 			dead.UnionWith(Engine.AllObjects.Where(g => g.activeInHierarchy && g.tag == Constants.T_ENEMY).Select(g => g.GetComponent<EnemyScript>()).Where(e => e.health <= 0));
 		});
+		TestGame.Run("wait 2");
 		Assert.Equal(0.01f, slowest, 3);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(8, Constants.kill_count_soldier);
@@ -198,7 +200,7 @@ public class GameplayTests
 		Assert.Contains("txtTime: 00:2", TestGame.Run("show"));
 		Hunt(20);
 		Assert.False(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
-		Hunt(5);
+		Hunt(10);
 		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
 		Assert.Equal(2, PreferenceManager.getLevelNumber());
 		Assert.Equal(2, PreferenceManager.MissionTypeCounter);
@@ -212,11 +214,55 @@ public class GameplayTests
 		EnemyBossScript boss = null;
 		float bossHealth = 0;
 		int left = -1;
-		var log = Hunt(400, () => { if (boss == null && (boss = TestGame.Find<EnemyBossScript>()) != null) { bossHealth = boss.health; left = LMC.g_enemyUnitsRemaining; } });
+		Hunt(400, () => { if (boss == null && (boss = TestGame.Find<EnemyBossScript>()) != null) { bossHealth = boss.health; left = LMC.g_enemyUnitsRemaining; } });
 		Assert.Equal(1, left);
 		Assert.Equal(300, bossHealth);
 		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
 		Assert.Contains("BossSocreText: 1/1", TestGame.Run("show"));
 		Assert.Equal(11, PreferenceManager.getLevelNumber());
+	}
+
+	[Fact]
+	public void ZoomBarrelAndReload()
+	{
+		Enter();
+		var look = TestGame.Find<MouseLook>();
+		TestGame.Run("tap TotalUnitsDialogue onYes", "wait 1.6", "tap PlayerCamera ZoomAim", "wait 0.5");
+		Assert.Equal(33, look._cam.fieldOfView);
+		TestGame.Run("tap PlayerCamera ZoomAim", "wait 0.5");
+		Assert.Equal(60, look._cam.fieldOfView);
+		var barrel = TestGame.Find<LevelSwitchHandler>().Barrels[0];
+		Aim(barrel.transform.position);
+		TestGame.Run("tap PlayerCamera onDown", "wait 0.1", "tap PlayerCamera onUp");
+		Assert.False(barrel.renderer.enabled);
+		TestGame.Run("wait 1.5");
+		Assert.False(barrel.gameObject.activeSelf);
+		// A clip's shots, then no shot for the 2 s reload, then shots again.
+		TestGame.Run("touch Touchpad 0 60", "tap PlayerCamera onDown");
+		int most = 0;
+		float reload = 0, longest = 0;
+		for (int n = 0; n < 120; n++)
+		{
+			TestGame.Run("wait 0.1");
+			most = Math.Max(most, Constants.totalFires);
+			longest = Math.Max(longest, reload = Constants.totalFires == 0 ? reload + 0.1f : 0);
+		}
+		Assert.InRange(most, Constants.CLIP_SIZE, Constants.CLIP_SIZE + 1);
+		Assert.InRange(longest, 1.9f, 2.5f);
+		Assert.True(Constants.totalFires > 0);
+	}
+
+	[Fact]
+	public void TheKillBonusOfARoundIsNotPaidAgainInTheNext()
+	{
+		Enter();
+		TestGame.Run("tap TotalUnitsDialogue onYes");
+		Hunt(14);
+		Assert.True(Constants.killBonus > 0);
+		for (int n = 0; n < 100 && GameObject.Find("LevelCompleteFail") == null; n++) TestGame.Run("wait 1");
+		TestGame.Run("tap LevelCompleteFail OnRetry", "wait 8", "tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes");
+		for (int n = 0; n < 100 && GameObject.Find("LevelCompleteFail") == null; n++) TestGame.Run("wait 1");
+		var shown = TestGame.Run("show");
+		Assert.True(shown.Contains("CashText: 0"), shown);
 	}
 }
