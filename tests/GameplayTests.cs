@@ -9,8 +9,8 @@ public class GameplayTests
 	// A player with the gameplay tutorial done opens the saved level: store, Play, mission intro.
 	static string Enter(int level = 1, int missionCounter = 0, Action save = null)
 	{
-		TestGame.StartPlayed(() => { PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); });
-		return TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "tap Store OnBack", "wait 4", "show");
+		return TestGame.Round(() => { PreferenceManager.setLevelNumber(level); PreferenceManager.MissionTypeCounter = missionCounter; if (save != null) save(); })
+			+ TestGame.Run("show");
 	}
 
 	static List<EnemyScript> Alive()

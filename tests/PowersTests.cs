@@ -13,9 +13,8 @@ public class PowersTests
 	// From the menu into a round: level 1, store closed, mission dialog dismissed, enemies coming.
 	static void Round(Action save = null)
 	{
-		TestGame.StartPlayed(save);
-		TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5",
-			"tap Store startLevelCode", "wait 3", "tap TotalUnitsDialogue onYes", "wait 2");
+		TestGame.Round(save);
+		TestGame.Run("tap TotalUnitsDialogue onYes", "wait 2");
 		hud = TestGame.Find<HudScript>();
 		player = TestGame.Find<PlayerScript>();
 	}

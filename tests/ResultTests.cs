@@ -9,9 +9,8 @@ public class ResultTests
 	// From the main menu into level 1's waves, with the store's Play and the mission intro's onYes.
 	static void Round(Action save = null)
 	{
-		TestGame.StartPlayed(save);
-		TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5",
-			"tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes");
+		TestGame.Round(save);
+		TestGame.Run("tap TotalUnitsDialogue onYes");
 	}
 
 	static GameObject Obj(string name)

@@ -10,15 +10,13 @@ public class SceneScriptTests
 	// store and the mission panel.
 	static string Round(System.Action save = null)
 	{
-		TestGame.StartPlayed(() =>
+		return TestGame.Round(() =>
 		{
 			PreferenceManager.setStoreTutorialShowin();
 			PreferenceManager.IsEnemey1 = PreferenceManager.IsEnemey2 = PreferenceManager.IsEnemey3 = PreferenceManager.IsEnemey4 = true;
 			PreferenceManager.IsEnemey5 = PreferenceManager.IsEnemey6 = PreferenceManager.IsEnemey7 = true;
 			if (save != null) save();
-		});
-		return TestGame.Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5",
-			"tap Store OnBack", "wait 3", "tap TotalUnitsDialogue onYes", "wait 1");
+		}) + TestGame.Run("tap TotalUnitsDialogue onYes", "wait 1");
 	}
 
 	static void NoErrors(string log)

@@ -43,6 +43,16 @@ public static class TestGame
 		Start(() => { PreferenceManager.setGameTutorialShown(); if (save != null) save(); });
 	}
 
+	/// <summary>
+	/// StartPlayed, then into a round of the saved level as a player goes: Play, the level map's
+	/// button, the loading screen, the in-game store's Play. Returns what it printed.
+	/// </summary>
+	public static string Round(Action save = null)
+	{
+		StartPlayed(save);
+		return Run("wait 1", "tap MainMenu OnPlayButtonPressed", "tap LevelSelect onLevelButton", "wait 5", "tap Store OnBack", "wait 4");
+	}
+
 	/// <summary>Runs typed commands, one a line; returns what they print and what the game logs.</summary>
 	public static string Run(params string[] commands)
 	{
