@@ -22,9 +22,6 @@ public class Bullet : MonoBehaviour {
     {
         isPlayerBullet  = pIsPlayerBullet;
         damage          = pDamage;
-        target          = null;
-        isFlying        = false;
-        CancelInvoke("recycleSelf");
     }
 
     public void fire()
