@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pooled hit effect shown at the gun's muzzle; goes back to the pool once it has played.
+/// Pooled fire effect shown at the gun's muzzle; goes back to the pool once it has played.
 /// </summary>
 public class FireEffectParticleScript : MonoBehaviour {
 
@@ -14,7 +14,6 @@ public class FireEffectParticleScript : MonoBehaviour {
     {
         transform.eulerAngles = pEulerAngles;
         Methods.playParticles(effects[pMaterialId - 1], true);
-        CancelInvoke("recycleSelf");
         Invoke("recycleSelf", RECYCLE_TIME);
     }
 

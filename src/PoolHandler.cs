@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene-wide pools for the enemy rockets and the hit fire effects, reached through Instance.
+/// Scene-wide pools for the enemy rockets and the guns' fire effects, reached through Instance.
 /// </summary>
 public class PoolHandler : MonoBehaviour {
 
