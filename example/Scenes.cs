@@ -375,7 +375,7 @@ public static class Scenes
 		if (type.IsArray)
 		{
 			var array = (Array)value;
-			if (array == null) f.SetValue(m, array = Array.CreateInstance(type.GetElementType(), Spec(key, 0, 0)));
+			if (array == null) f.SetValue(m, array = Array.CreateInstance(type.GetElementType(), Spec(key, 0)));
 			if (typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
 				for (int i = 0; i < array.Length; i++)
 					if ((UnityEngine.Object)array.GetValue(i) == null)
@@ -395,7 +395,7 @@ public static class Scenes
 		var components = spec.TryGetValue(key, out var s) ? s.OfType<Type>().ToList() : new List<Type>();
 		bool component = typeof(Component).IsAssignableFrom(type) && type != typeof(Transform);
 		if (component) components.Add(type.IsAbstract ? type.Assembly.GetTypes().First(t => type.IsAssignableFrom(t) && !t.IsAbstract) : type);
-		var go = Obj(name, parent, component || type == typeof(Transform) || index < Spec(key, 1, 0), components.ToArray());
+		var go = Obj(name, parent, component || type == typeof(Transform) || index < Spec(key, 1), components.ToArray());
 		foreach (var c in Scripts(go)) work.Enqueue(c);
 		if (type == typeof(GameObject)) return go;
 		return go.GetComponent(type);
@@ -409,8 +409,8 @@ public static class Scenes
 		return gameScripts.Select(t => go.GetComponent(t) as MonoBehaviour).Where(c => c != null).Distinct();
 	}
 
-	static int Spec(string key, int i, int otherwise)
+	static int Spec(string key, int i)
 	{
-		return spec.TryGetValue(key, out var s) && s.Length > i && s[i] is int ? (int)s[i] : otherwise;
+		return spec.TryGetValue(key, out var s) && s.Length > i && s[i] is int ? (int)s[i] : 0;
 	}
 }
