@@ -65,7 +65,8 @@ public static class Scenes
 	}
 
 	// The first scene: GameState loads "Menus" 0.1 s after it wakes; Ad starts the ad session once;
-	// EnvironmentLoader, which Methods.LoadScene reaches, is kept across loads like them.
+	// EnvironmentLoader, which Methods.LoadScene reaches, is kept across loads like GameState and
+	// FuelPushServiceHandler (Ad is not).
 	// The energy kept across scenes (read once from the saved time, refilled by the frames) sits
 	// on GameState's kept object.
 	public static void Splash()
