@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
@@ -84,7 +82,6 @@ namespace UnityEngine
 		public void DetachChildren() { foreach (Transform t in children.ToArray()) t.parent = null; }
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		// A direct child by name, or a path of names ("Child/Grandchild"); inactive children count.
 		public Transform Find(string name)
