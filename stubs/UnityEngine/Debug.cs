@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(Line(message)); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Line(message)); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + Line(message)); }
 
 		static string Line(object message) { return message == null ? "Null" : message.ToString().Replace("\r", "").Replace('\n', ' '); }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		static readonly List<Object> doomed = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> timed = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingAsync;
@@ -30,7 +29,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string name;
 			public double time;
-			public float rate;
 			public bool done;
 		}
 
@@ -96,7 +94,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			doomed.Clear();
-			timed.Clear();
 			Physics.contacts.Clear();
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			pendingLevel = null;
@@ -310,9 +307,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour b, string name, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour b, string name, float time)
 		{
-			invokes.Add(new InvokeCall { owner = b, name = name, time = Time.now + time, rate = rate });
+			invokes.Add(new InvokeCall { owner = b, name = name, time = Time.now + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour b, string name)
@@ -326,8 +323,8 @@ namespace UnityEngine
 			foreach (InvokeCall i in invokes.ToArray())
 			{
 				if (i.done || Time.now < i.time) continue;
-				if (i.rate > 0f) i.time += i.rate; else i.done = true;
-				if (i.owner.destroyed) { i.done = true; continue; }
+				i.done = true;
+				if (i.owner.destroyed) continue;
 				MethodInfo m = Find(i.owner.GetType(), i.name, null);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 				else Run(i.owner, m, null);
@@ -335,16 +332,10 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.done);
 		}
 
-		internal static void DestroyLater(Object obj, float t)
-		{
-			if (t > 0f) timed.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
-			else doomed.Add(obj);
-		}
+		internal static void DestroyLater(Object obj) { doomed.Add(obj); }
 
 		static void DestroyDoomed()
 		{
-			for (int i = timed.Count - 1; i >= 0; i--)
-				if (Time.now >= timed[i].Value) { doomed.Add(timed[i].Key); timed.RemoveAt(i); }
 			while (doomed.Count > 0)
 			{
 				Object[] batch = doomed.ToArray();

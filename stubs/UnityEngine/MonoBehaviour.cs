@@ -16,8 +16,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
 	}
 

@@ -39,10 +39,8 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if ((object)obj != null) Engine.DestroyLater(obj, t); }
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+		public static void Destroy(Object obj) { if ((object)obj != null) Engine.DestroyLater(obj); }
+		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		// Kept across scene loads: the object's root survives.
 		public static void DontDestroyOnLoad(Object target)
