@@ -99,12 +99,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.objects)
-				if (!go.destroyed && go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
+		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
@@ -115,7 +110,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;

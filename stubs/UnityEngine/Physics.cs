@@ -120,12 +120,7 @@ namespace UnityEngine
 
 		static void Tell(Collider self, Collider other)
 		{
-			if (self.destroyed || !self.gameObject.activeInHierarchy) return;
-			foreach (Component c in self.gameObject.comps.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if ((object)b != null && !b.destroyed) Engine.Send(b, "OnTriggerEnter", other);
-			}
+			if (!self.destroyed) self.gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
