@@ -1,11 +1,8 @@
 // Stand-in for the Unity engine's audio: sources keep their play state, nothing is heard.
 namespace UnityEngine
 {
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }

@@ -216,7 +216,6 @@ namespace UnityEngine
 		bool kinematic;
 		internal Vector3 velocity;
 
-		public bool useGravity = true;
 		public bool freezeRotation;
 		public bool isKinematic { get { return kinematic; } set { kinematic = value; if (value) velocity = Vector3.zero; } }
 
@@ -226,7 +225,7 @@ namespace UnityEngine
 		internal void Move()
 		{
 			if (kinematic || !gameObject.activeInHierarchy) return;
-			if (useGravity) velocity += Physics.gravity * Time.deltaTime;
+			velocity += Physics.gravity * Time.deltaTime;
 			transform.position += velocity * Time.deltaTime;
 		}
 	}

@@ -18,18 +18,13 @@ namespace UnityEngine
 			get { string p = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"); return string.IsNullOrEmpty(p) ? "playerprefs.txt" : p; }
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Data.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Data.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Data.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
 		public static void SetInt(string key, int value) { Data[key] = value; }
 		public static void SetFloat(string key, float value) { Data[key] = value; }
 		public static void SetString(string key, string value) { Data[key] = value; }
-
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 
 		// Also clears the file, so that a later Reload starts empty too.
 		public static void DeleteAll()

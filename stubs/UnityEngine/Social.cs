@@ -6,13 +6,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
@@ -33,8 +27,6 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string userName { get { return authenticated ? "Player" : ""; } }
-			public string id { get { return authenticated ? "1" : "0"; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				Debug.Log("Social: sign-in requested, signed in");
