@@ -120,12 +120,7 @@ namespace UnityEngine
 
 		static void Tell(Collider self, Collider other)
 		{
-			if (self.destroyed || !self.gameObject.activeInHierarchy) return;
-			foreach (Component c in self.gameObject.comps.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if ((object)b != null && !b.destroyed) Engine.Send(b, "OnTriggerEnter", other);
-			}
+			if (!self.destroyed) self.gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -221,7 +216,6 @@ namespace UnityEngine
 		bool kinematic;
 		internal Vector3 velocity;
 
-		public bool useGravity = true;
 		public bool freezeRotation;
 		public bool isKinematic { get { return kinematic; } set { kinematic = value; if (value) velocity = Vector3.zero; } }
 
@@ -231,7 +225,7 @@ namespace UnityEngine
 		internal void Move()
 		{
 			if (kinematic || !gameObject.activeInHierarchy) return;
-			if (useGravity) velocity += Physics.gravity * Time.deltaTime;
+			velocity += Physics.gravity * Time.deltaTime;
 			transform.position += velocity * Time.deltaTime;
 		}
 	}
