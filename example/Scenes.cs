@@ -65,6 +65,7 @@ public static class Scenes
 	}
 
 	// The first scene: GameState loads "Menus" 0.1 s after it wakes; Ad starts the ad session once;
+	// the Upsight manager, which AdManager finds by its tag, keeps itself across loads;
 	// EnvironmentLoader, which Methods.LoadScene reaches, is kept across loads like GameState and
 	// FuelPushServiceHandler (Ad is not).
 	// The energy kept across scenes (read once from the saved time, refilled by the frames) sits
@@ -74,6 +75,7 @@ public static class Scenes
 		Add<GameState>("GameState", null, true, typeof(EnergyHandler));
 		Add<FuelPushServiceHandler>("FuelPushServiceHandler", null).tag = "FuelServiceManager";
 		Add<Ad>("Ad", null);
+		Add<UpsightAdmanager>("UpsightAdmanager", null).tag = "UpsightManager";
 		Add<EnvironmentLoader>("EnvironmentLoader", null);
 		Fill();
 	}

@@ -114,6 +114,7 @@ public class AdManager
 	
 	public static void ShowPHContent(string tag)
 	{
+		upSightAdmanager.ShowContent(tag);
 	}
 
 	/// <summary>

@@ -42,8 +42,9 @@ public class AdsTests
 	[Fact]
 	public void RoundRequestsOneInterstitialAndTheResultScreenShowsIt()
 	{
-		Played();
-		var round1 = TestGame.Run(ToRound);
+		var round1 = Log(Played) + TestGame.Run(ToRound);
+		foreach (var placement in new[] { AdManager.PH_GAMELAUNCH, AdManager.PH_MAINMENU, AdManager.PH_STOREOPEN })
+			Assert.Equal(1, Count(round1, "[Upsight] content " + placement));
 		Assert.Equal(1, Count(round1, "[Tapdaq] HideMainmenuCP"));
 		Assert.Equal(1, Count(round1, "[Tapdaq] LoadCP 1"));
 		Assert.Equal(1, Count(round1, "[MoPub] requestInterstitialAd " + AdManager.MP_AllInterstitial));
@@ -54,6 +55,7 @@ public class AdsTests
 		Assert.Equal("LEVEL FAILED", TestGame.Find<LevelCompleteFailScript>().Title.text);
 		Assert.Equal(0, Count(round2, "[MoPub] requestInterstitialAd " + AdManager.MP_AllInterstitial));
 		Assert.Equal(1, Count(round2, "[Tapdaq] ShowCP"));
+		Assert.Equal(1, Count(round2, "[Upsight] content " + AdManager.PH_LEVELCOMPLETE));
 		Assert.Equal(0, Count(round2, "[MoPub] showInterstitialAd " + AdManager.MP_AllInterstitial));
 
 		// Retry shows the loaded ad once; the next round then requests a new one.
