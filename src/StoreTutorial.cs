@@ -129,7 +129,7 @@ public class StoreTutorial: MonoBehaviour{
 	}
 
 	void enableCollider(GameObject btn, bool flag) {
-
+		btn.collider.enabled = flag;
 	}
 
 	private void gun1pressed() {

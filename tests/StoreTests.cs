@@ -39,8 +39,11 @@ public class StoreTests
 		Assert.True(tut.welcomeDialog.activeSelf);
 		Run("tap StoreTutorial OnWelcomeContinuePressed", "tap StoreTutorial OnUpgradeGuNContinuePressed", "tap Store OnGun1");
 		Assert.True(tut.gun1UpgradeArrow.activeSelf);
+		// The tutorial moves the player on by turning the next button's collider on and the last one's off.
+		Assert.Equal(new[] { false, true }, new[] { tut.g1.collider.enabled, tut.btnUpdate.collider.enabled });
 		Run("tap Store OnUpdate");
 		Assert.True(tut.powerUpgradePanel.activeSelf);
+		Assert.False(tut.btnUpdate.collider.enabled);
 		Run("tap Store OnUpdate"); // a second tap upgrades no more
 		Assert.Equal(new[] { 0, 71 }, new[] { getPlayerCash(), getAirGunRate1() });
 		Run("tap StoreTutorial onPowerUpgradeContinuePressed", "tap Store OnNext", "tap Store OnNext");
