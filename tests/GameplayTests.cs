@@ -138,18 +138,20 @@ public class GameplayTests
 		int most = 0;
 		bool healthBeforeArmour = false;
 		string popups = "";
-		bool commandoFired = false;
+		bool commandoFired = false, late = false;
 		var at = new Dictionary<EnemyScript, Vector3>();
 		for (int n = 0; n < 2000 && !hud.levelFailComplete.gameObject.activeSelf; n++)
 		{
-			if (GameObject.Find("newUnitDialogue") != null) popups += TestGame.Run("show", "tap newUnitDialogue onYes", "wait 1.6");
+			if (GameObject.Find("newUnitDialogue") != null) { popups += TestGame.Run("show", "tap newUnitDialogue onYes", "wait 1.6"); late = true; }
 			TestGame.Run("wait 0.1");
 			foreach (var e in Alive().Where(e => !seen.ContainsKey(e)))
 			{
 				seen[e] = e.health;
 				shortestGap = Math.Min(shortestGap, Time.time - lastSpawn);
-				lastSpawn = Time.time;
+				// A unit first seen after the popup's long wait came at an unknown time.
+				lastSpawn = late ? -10 : Time.time;
 			}
+			late = false;
 			most = Math.Max(most, Alive().Count);
 			// A commando that stands within its stopping distance has started firing.
 			foreach (var c in Alive().OfType<EnemyCommandoScript>())
