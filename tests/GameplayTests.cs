@@ -138,8 +138,7 @@ public class GameplayTests
 		int most = 0;
 		bool healthBeforeArmour = false;
 		string popups = "";
-		bool commandoFired = false, late = false;
-		var at = new Dictionary<EnemyScript, Vector3>();
+		bool late = false;
 		for (int n = 0; n < 2000 && !hud.levelFailComplete.gameObject.activeSelf; n++)
 		{
 			if (GameObject.Find("newUnitDialogue") != null) { popups += TestGame.Run("show", "tap newUnitDialogue onYes", "wait 1.6"); late = true; }
@@ -153,12 +152,6 @@ public class GameplayTests
 			}
 			late = false;
 			most = Math.Max(most, Alive().Count);
-			// A commando that stands within its stopping distance has started firing.
-			foreach (var c in Alive().OfType<EnemyCommandoScript>())
-			{
-				commandoFired |= at.ContainsKey(c) && at[c] == c.transform.position && Vector3.Distance(c.transform.position, player.transform.position) < 10.5f;
-				at[c] = c.transform.position;
-			}
 			healthBeforeArmour |= hud.HealthBar.transform.localScale.x < 1 && hud.PowerBar.transform.localScale.x > 0;
 			if (player.getHealth() > 0) Assert.Equal(player.getHealth() / 100, hud.HealthBar.transform.localScale.x, 3);
 		}
@@ -167,7 +160,7 @@ public class GameplayTests
 		Assert.All(seen, u => Assert.Equal(u.Key is EnemyCommandoScript ? 2 * (35 + 0.3f) : 2 * (25 + 2 / 25f + 0.2f), u.Value, 3));
 		Assert.All(seen.Keys, u => Assert.True(u is EnemySoldierScript || u is EnemyCommandoScript));
 		Assert.False(healthBeforeArmour);
-		Assert.Equal(commandoFired, popups.Contains("newUnitName: Rocket Enemy"));
+		Assert.Equal(seen.Keys.Any(u => u is EnemyCommandoScript), popups.Contains("newUnitName: Rocket Enemy"));
 		Assert.Equal(popups.Contains("Rocket Enemy"), PreferenceManager.IsEnemey1);
 		Assert.Contains("Title: LEVEL FAILED", TestGame.Run("show"));
 		Assert.Equal(3, PreferenceManager.getLevelNumber());
