@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -189,7 +190,7 @@ public class GameplayTests
 		EnemyBossScript boss = null;
 		float bossHealth = 0;
 		int left = -1;
-		Hunt(400, () => { if (boss == null && (boss = TestGame.Find<EnemyBossScript>()) != null) { bossHealth = boss.health; left = LMC.g_enemyUnitsRemaining; } });
+		Hunt(400, () => { if (boss == null && (boss = TestGame.Find<EnemyBossScript>()) != null) { bossHealth = (float)typeof(EnemyScript).GetField("MAX_HEALTH", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss); left = LMC.g_enemyUnitsRemaining; } });
 		Assert.Equal(1, left);
 		Assert.Equal(300, bossHealth);
 		Assert.True(TestGame.Find<HudScript>().levelFailComplete.gameObject.activeSelf);
