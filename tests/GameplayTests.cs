@@ -157,7 +157,7 @@ public class GameplayTests
 			if (player.getHealth() > 0) Assert.Equal(player.getHealth() / 100, hud.HealthBar.transform.localScale.x, 3);
 		}
 		Assert.Equal(5, most);
-		Assert.InRange(shortestGap, 3, 5.5f);
+		Assert.InRange(shortestGap, 2.99f, 5.5f); // 3 s, less the float error of Time.time
 		Assert.All(seen, u => Assert.Equal(u.Key is EnemyCommandoScript ? 2 * (35 + 0.3f) : 2 * (25 + 2 / 25f + 0.2f), u.Value, 3));
 		Assert.All(seen.Keys, u => Assert.True(u is EnemySoldierScript || u is EnemyCommandoScript));
 		Assert.False(healthBeforeArmour);
