@@ -44,6 +44,10 @@ public static class Host
 				case "show":
 					Show(output);
 					break;
+				case "pause":
+				case "resume":
+					Engine.Pause(a[0] == "pause");
+					break;
 				case "quit":
 					return false;
 				default:

@@ -23,7 +23,7 @@ public class AdsTests
 		return Regex.Matches(log, "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count;
 	}
 
-	// What the game logs while a stand-in's event is raised (as the SDK would) or the app is paused.
+	// What the game logs while a stand-in's event is raised (as the SDK would) or the app quits.
 	static string Log(Action a)
 	{
 		var w = new StringWriter();
@@ -125,14 +125,14 @@ public class AdsTests
 
 		int ms = (int)(EnergyHandler.REMAINING_TIME_IN_SECONDS * 1000);
 		Assert.InRange(ms, 1400000, 1500000);
-		Assert.Equal(1, Count(Log(() => Engine.Pause(true)), api + "appExit(" + ms + ", 86400)"));
-		Assert.Equal(1, Count(Log(() => Engine.Pause(false)), api + "StopService()"));
+		Assert.Equal(1, Count(TestGame.Run("pause"), api + "appExit(" + ms + ", 86400)"));
+		Assert.Equal(1, Count(TestGame.Run("resume"), api + "StopService()"));
 		Assert.Equal(1, Count(Log(() => Engine.Quit()), api + "appExit(" + ms + ", 86400)"));
 
 		// Full energy: pausing asks for no reminder time, quitting sends 0.
 		TestGame.Start();
 		TestGame.Run("wait 1");
-		Assert.Equal(1, Count(Log(() => Engine.Pause(true)), api + "appExit(-2000, 86400)"));
+		Assert.Equal(1, Count(TestGame.Run("pause"), api + "appExit(-2000, 86400)"));
 		Assert.Equal(1, Count(Log(() => Engine.Quit()), api + "appExit(0, 86400)"));
 	}
 }
