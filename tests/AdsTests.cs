@@ -91,15 +91,17 @@ public class AdsTests
 	[Fact]
 	public void FailedAppTrackerModuleFallsBackToAnAppFireworksAdWhoseFlagFollowsIt()
 	{
+		// The session's module fails to load, uncached: one fallback ad, which fails to load too.
 		TestGame.Start();
-		Assert.Equal(1, Count(TestGame.Run("wait 0.3"), "[AppTracker] startSession YOUR_APPTRACKER_API_KEY"));
-		// A module that failed while caching gets no fallback.
-		Assert.DoesNotContain("[AppFireworks]", Log(() => Raise(typeof(AppTrackerAndroid), "onModuleFailedEvent", "menu", "no fill", true)));
-		Constants.isShowingLeadbolt = true;
-		var log = Log(() => Raise(typeof(AppTrackerAndroid), "onModuleFailedEvent", "menu", "no fill", false));
+		var log = TestGame.Run("wait 2");
+		Assert.Equal(1, Count(log, "[AppTracker] startSession YOUR_APPTRACKER_API_KEY"));
+		Assert.Equal(1, Count(log, "ModuleFailed - going to load Appfireworks:default,no fill,False"));
 		Assert.Equal(1, Count(log, "[AppFireworks] createAdWithSectionId YOUR_SECTION_ID " + AdControllerAndroid.TYPE_DISPLAY));
 		Assert.Equal(1, Count(log, "[AppFireworks] loadAd"));
+		Assert.Equal(1, Count(log, "LEADBOLT:ADDCLOSE"));
 		Assert.False(Constants.isShowingLeadbolt);
+		// A module that failed while caching gets no fallback.
+		Assert.DoesNotContain("[AppFireworks]", Log(() => Raise(typeof(AppTrackerAndroid), "onModuleFailedEvent", "menu", "no fill", true)));
 		foreach (var end in new[] { "onAdClosedEvent", "onAdClickedEvent", "onAdFailedEvent" })
 		{
 			Raise(typeof(AdControllerAndroid), "onAdLoadedEvent");

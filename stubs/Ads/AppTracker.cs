@@ -1,4 +1,4 @@
-// Stand-in for the AppTracker and AppFireworks ads SDKs (AppTrackerAndroid, Apprentice.AppFireworks.AdControllerAndroid): log what is asked; there is no ad, so a display ad load answers failed.
+// Stand-in for the AppTracker and AppFireworks ads SDKs (AppTrackerAndroid, Apprentice.AppFireworks.AdControllerAndroid): log what is asked; there is no ad, so a started session answers on the next frame as a module that failed to load and was not cached, and a display ad load answers failed.
 using System;
 using UnityEngine;
 
@@ -12,6 +12,19 @@ public static class AppTrackerAndroid
 	public static void startSession(string apiKey)
 	{
 		Debug.Log("[AppTracker] startSession " + apiKey);
+		GameObject go = new GameObject("AppTrackerSession");
+		UnityEngine.Object.DontDestroyOnLoad(go);
+		go.AddComponent<Session>();
+	}
+
+	// The caller listens to the events after startSession, so the answer comes on a later frame.
+	class Session : MonoBehaviour
+	{
+		void Update()
+		{
+			if (onModuleFailedEvent != null) onModuleFailedEvent("default", "no fill", false);
+			Destroy(gameObject);
+		}
 	}
 }
 
