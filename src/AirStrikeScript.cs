@@ -68,9 +68,11 @@ public class AirStrikeScript : MonoBehaviour {
             // The drop point is found along z only. Height and sideways offset are ignored.
             distance = jet.transform.position.z - (player.transform.position.z);
 
+            // The bombs drop on the first frame the jet is within DROP_BOMB_DISTANCE of the player's
+            // z or past it along its heading; a frame's move can step over the window.
             // bombsDropped limits the drop to one per pass. The jet keeps flying until recycleSelf
             // stops it.
-            if (Mathf.Abs(distance) < DROP_BOMB_DISTANCE && !bombsDropped)
+            if (distance * Mathf.Sign(jet.transform.forward.z) > -DROP_BOMB_DISTANCE && !bombsDropped)
             {
                 Methods.playSound(launchSound);
                 bombsDropped = true;

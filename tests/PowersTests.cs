@@ -43,7 +43,15 @@ public class PowersTests
 	[Fact]
 	public void AirStrikeDropsBombsThatHitEnemiesInReach()
 	{
-		Round();
+		// Levels 1 and 2 won and continued: the strike is in the third section (x = 120), where no
+		// frame of the jet's flight ends within 0.2 of the player's z.
+		Round(() => PreferenceManager.IsEnemey1 = true);
+		for (int level = 1; level < 3; level++)
+		{
+			ResultTests.PlayToResult(100);
+			TestGame.Run("wait 1", "tap LevelCompleteFail OnNext", "wait 3.5", "tap LevelSelect onLevelButton", "wait 1", "tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes", "wait 2");
+		}
+		Assert.Equal(120, player.transform.position.x, 1);
 		var strike = TestGame.Find<AirStrikeScript>();
 		Assert.Contains("airstrikeCount: 0", TestGame.Run("tap Hud OnAirStrikePressed", "show"));
 		Assert.Equal(0, PreferenceManager.GetAirstrikeCount());
@@ -57,6 +65,8 @@ public class PowersTests
 		Until(() => bomb.position.y < player.transform.position.y + 2, 3);
 		enemy.transform.position = new Vector3(bomb.position.x, enemy.transform.position.y, bomb.position.z);
 		Until(() => Live<AirStrikeBomb>().All(b => !b.GetComponent<Renderer>().enabled), 2);
+		// A blast meets the enemy on a frame after it goes off.
+		TestGame.Run("wait 0.1");
 		foreach (var b in Live<AirStrikeBomb>())
 		{
 			Assert.InRange(b.transform.position.y, player.transform.position.y - 1.5f, player.transform.position.y + 0.5f);

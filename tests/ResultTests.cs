@@ -22,7 +22,7 @@ public class ResultTests
 
 	// Plays until the result screen opens (at most 120 s): the first `kills` units that come are
 	// hit hard enough to die (what a gun hit does), the others are left to fire at the player.
-	static void PlayToResult(int kills)
+	internal static void PlayToResult(int kills)
 	{
 		for (int t = 0; t < 600 && !Obj("LevelCompleteFail").activeSelf; t++)
 		{
