@@ -142,7 +142,10 @@ public static class Scenes
 		Under(items, tutorial, "btnAirstrike", "btnInVul", "btnMines", "btnLaser", "btnHealthUp", "courchBtn");
 		hud.TutorialPanel = tutorial.gameObject;
 		hud.newUnitDialogue = Add<NewUnitsScript>("newUnitDialogue", hud.transform, false).gameObject;
-		Add<TotalUnitsScript>("TotalUnitsDialogue", hud.transform, false);
+		var units = Add<TotalUnitsScript>("TotalUnitsDialogue", hud.transform, false);
+		Under(units.transform, units, "NUnitMode", "TimeMode");
+		Under(units.NUnitMode.transform, units, "totalEnemies");
+		Under(units.TimeMode.transform, units, "totalTime");
 		return hud;
 	}
 

@@ -72,7 +72,11 @@ public class ResultTests
 		Assert.True(Result.hud.store.gameObject.activeSelf);
 		Assert.Equal(60, TestGame.Find<PlayerScript>().transform.position.x, 1);
 		Assert.False(Obj("SpawnManager0").activeSelf);
-		var output = TestGame.Run("tap Store OnBack", "wait 4", "tap TotalUnitsDialogue onYes", "wait 8", "show");
+		// The timed level's intro shows its time alone, not the kill count of the level before.
+		var intro = TestGame.Run("tap Store OnBack", "wait 4", "show");
+		Assert.Contains("totalTime: ", intro);
+		Assert.DoesNotContain("totalEnemies: ", intro);
+		var output = TestGame.Run("tap TotalUnitsDialogue onYes", "wait 8", "show");
 		Assert.Contains("txtLvl: 2", output);
 		Assert.Contains("TotalEnemiesinLevel6", output);
 		Assert.Contains(GameObject.FindGameObjectsWithTag("enemy"), e => e.transform.position.x > 40);
