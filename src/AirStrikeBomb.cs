@@ -40,11 +40,11 @@ public class AirStrikeBomb : MonoBehaviour {
 	IEnumerator drop(){
 		while(true){
 			yield return new WaitForEndOfFrame();
-			diff = Mathf.Abs( this.transform.position.y - playerY);
+			diff = this.transform.position.y - playerY;
 			this.transform.Translate(0,-(speed* Time.deltaTime)  , 0 );
 			
-			// The bomb explodes within 0.5 units of the player's height. At 30 units per second
-			// and 60 fps it moves 0.5 units per frame.
+			// The bomb explodes on the first frame it is within 0.5 units above the player's height
+			// or already below it, so a long frame's step cannot carry it past.
 			if(diff <= 0.5f){
 				this.StopCoroutine("drop");
 				playExplosion();

@@ -80,7 +80,7 @@ public class Canon : MonoBehaviour {
 
         if (isFiredByPlayer)
         {
-            StartCoroutine("Fire", startDelay);
+            Invoke("Fire", startDelay);
         }
         else {
             // CPU cannons keep firing until stopCPUFire is called.
@@ -124,10 +124,12 @@ public class Canon : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fires first, then waits, so a rateOfFire of 0.25 gives 4 shots per second.
+    /// Waits the start delay, then fires first and waits, so a rateOfFire of 0.25 gives 4 shots
+    /// per second.
     /// </summary>
-    private IEnumerator continuousFire()
+    private IEnumerator continuousFire(float delay)
     {
+        yield return new WaitForSeconds(delay);
 		while(true) {
             Fire();
             yield return new WaitForSeconds(rateOfFire);

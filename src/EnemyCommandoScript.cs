@@ -53,7 +53,7 @@ public class EnemyCommandoScript : EnemyScript {
         LeanTween.scale(gunObject, baseGunScale, 0.3f);
 
         // The Fire and then IDle coroutines play the shot animation and go back to idle 0.7 s
-        // later.
+        // later, unless the commando dies first.
         StartCoroutine("Fire");
     }
 
@@ -61,6 +61,9 @@ public class EnemyCommandoScript : EnemyScript {
     {
 		Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_COMANDER_MIN, STATCONSTANTS.BONUS_COMANDER_MAX);
             Constants.kill_count_rocket++;
+        // A shot's pending Fire and IDle would otherwise play over the death.
+        StopCoroutine("Fire");
+        StopCoroutine("IDle");
         anim.setAnimState(SoldierAnimScript.SoldierStates.DIE);
         Methods.stopSound(stepsSound);
 		Constants.total_kill ++; 

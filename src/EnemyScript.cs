@@ -76,7 +76,6 @@ public class EnemyScript : MonoBehaviour
 	{
         Constants.UNITS_IN_SCENE++;
         Constants.totalSpawn++ ;
-        LMC.g_enemiesKilled++;
 
         healthScript = gameObject.GetComponent<HealthScript> ();
 
@@ -101,9 +100,9 @@ public class EnemyScript : MonoBehaviour
         }
         hud = GameObject.FindGameObjectWithTag("Hud")
                                         .GetComponent<HudScript>();
-		// The agent lookup, the target lookup and the muzzle scale are cached on first spawn only.
-		// Pooled reuse skips them, so target stays null if the first spawn came in a PointAtoB
-		// mission.
+		// The agent lookup, the target and player lookups and the muzzle scale are cached on first
+		// spawn only. Pooled reuse skips them, so target stays null if the first spawn came in a
+		// PointAtoB mission; the player script is looked up in every mission.
 		if (self == null)
 		{
            
@@ -115,8 +114,8 @@ public class EnemyScript : MonoBehaviour
             {
                 target = GameObject.FindGameObjectWithTag("Player");
                 targetTransform = target.transform;
-                playerScript = target.GetComponent<PlayerScript>();
             }
+            playerScript = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>();
 
             if (MuzzleFlash != null)
 			{
@@ -394,6 +393,7 @@ public class EnemyScript : MonoBehaviour
         if (health <= 0 && isAlive)
         {
             LMC.g_enemyUnitsRemaining--;
+            LMC.g_enemiesKilled++;
             Constants.UNITS_IN_SCENE--;
             // A kill-shot check is scheduled once a single enemy is left; setkillShot confirms it
             // after a delay.
@@ -445,6 +445,7 @@ public class EnemyScript : MonoBehaviour
         else
         {
             StopCoroutine("moveToTargetSimple");
+            StopCoroutine("planeStraightRoutine");
         }
 	}
 

@@ -54,6 +54,11 @@ public class EnergyHandler : MonoBehaviour {
 		else {
 			readStartingTime();
 			setStartingEnergy();
+			// The time away is now in the saved energy: the saved time moves to now so that a
+			// second call adds nothing again, and the real-time clock that ran during the pause
+			// is not counted again by Update.
+			saveTime();
+			previousRealTime = Time.realtimeSinceStartup;
 		}
 	}
 

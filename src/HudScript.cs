@@ -268,7 +268,7 @@ public class HudScript : MonoBehaviour {
 		// The missile fires only if the counter says enemies remain and at least one object tagged
 		// "enemy" exists in the scene.
 		if ((currentPower >=pMinesPower) && LMC.g_enemyUnitsRemaining>0 && getTotalEnemies() > 0 ) {
-			currentPower-=pAirstrikePower;
+			currentPower-=pMinesPower;
 			int bonus = PreferenceManager.getAttackBoosterLevel ();
 			// Damage grows by 5 for each attack booster level, so level 4 gives 100 + 4 * 5 = 120.
 			Constants.LASER_DAMAGE =  100 + (bonus * 5);

@@ -43,7 +43,11 @@ public class LaserMissile : MonoBehaviour {
 			enemyScript = target.GetComponent<EnemyScript>();	
 			StartCoroutine("fireRoutine");
 
-		} 
+		} else {
+
+			// With no target the missile blows up in place, as fireRoutine does when none is left.
+			explode();
+		}
 		
 	}
 
@@ -63,10 +67,10 @@ public class LaserMissile : MonoBehaviour {
 		}
 
 		// Before the game tutorial has been shown, prefers the first enemy, and otherwise takes
-		// the second without checking it exists or is visible.
+		// the second without checking that it is visible; a lone enemy is taken in any case.
 		if (! PreferenceManager.getGameTutorialShowin()) {
 
-			if(temp[0].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
+			if(temp.Length == 1 || temp[0].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
 
 				return temp[0];
 			}

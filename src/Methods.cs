@@ -152,13 +152,13 @@ public class Methods
 	private static IEnumerator animateTextCoroutineRealTime(TextMesh txt , float from , float to , float time){
 		float speed = (to - from)/time;
 		float dT = 0;
+		// dT is the time since the last frame; the first step adds nothing.
+		prevTime = Time.time;
 		
 		if(speed>0) {
 			while(from < to) {
-				// The stored time is set to the time difference, not the current time, so dT is
-				// not the time since the last frame.
 				dT = Time.time - prevTime;
-				prevTime = dT;
+				prevTime = Time.time;
 				from += speed * dT;
 				yield return null;
 				txt.text = ((int)from).ToString();
@@ -167,7 +167,7 @@ public class Methods
 			
 			while(from > to){
 				dT = Time.time - prevTime;
-				prevTime = dT;
+				prevTime = Time.time;
 				from += speed * dT;
 				
 				yield return null;

@@ -376,18 +376,20 @@ public class MouseLook : MonoBehaviour {
 		if(isPressed){
 				if(Constants.totalFires <= Constants.CLIP_SIZE && !isReloading){
 					OnTap ();
-				}else{
+				}else if(!isReloading){
 					isReloading = true;
 					StartCoroutine(reloadGun());
 					StartCoroutine(reloadOver());
 					Constants.totalFires = 0;
 				}
-		}else{
+		}else if(!isBarrelStopping){
 			
 		if(Left.GetInteger("State") == 2){
+				isBarrelStopping = true;
 				StartCoroutine(SlowBarrel());
 				StartCoroutine(StopBarrel());
 		}else if(Left.GetInteger("State") == 1){
+				isBarrelStopping = true;
 				StartCoroutine(StopBarrel());
 			}
 		}
@@ -619,10 +621,13 @@ public class MouseLook : MonoBehaviour {
 		BloodSplat.SetActive(false);
 	}
 	
+	// Set while a release's SlowBarrel/StopBarrel run, so they start once and not every frame.
+	private bool isBarrelStopping = false;
 	private IEnumerator StopBarrel(){
 		yield return new WaitForSeconds(0.8f);
 		Left.SetInteger("State", 0);
 		Right.SetInteger("State", 0);
+		isBarrelStopping = false;
 	}
 	
 	private IEnumerator SlowBarrel(){

@@ -212,6 +212,8 @@ public class PlayerScript : MonoBehaviour
     /// </summary>
     public void setDamage(float pDamage, LMC.UnitId firedUnitId)
     {
+            // A dead player takes no more hits, so the death is played and reported once.
+            if (isDead) return;
             bool isHitAnimate = true;
             if (!isShieldEnabled && PreferenceManager.getGameTutorialShowin())
             {
@@ -248,8 +250,8 @@ public class PlayerScript : MonoBehaviour
                     animateHitEffect();
             }
 
-            // Runs on every call, including blocked hits. With immortal set, the death sound plays
-            // but OnGameOver is not raised. Below 30, the blood splat and heartbeat start.
+            // Runs on every call while alive, including blocked hits. With immortal set, the death
+            // sound plays but OnGameOver is not raised. Below 30, the blood splat and heartbeat start.
             if (health <= 0)
             {
                 BloodSplat.gameObject.SetActive(false);

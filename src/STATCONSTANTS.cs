@@ -140,27 +140,27 @@ public class STATCONSTANTS
     }
 
     /// <summary>
-    /// Level 1 means no boost. Higher levels add 0.2 each, so level 2 gives 1.4 and level 3 gives
-    /// 1.6, which jumps past 1.2.
+    /// Level 1 means no boost. Each level above it adds 0.2, so level 2 gives 1.2 and level 3
+    /// gives 1.4.
     /// </summary>
     public static float attackBoosterMultiplier() {
         int level = PreferenceManager.getAttackBoosterLevel();
         if (level == 1)
             return 1.0f;
-        return 1 + (level * ATTACK_BOOSTER_OFFSET);
+        return 1 + ((level - 1) * ATTACK_BOOSTER_OFFSET);
     }
 
     public static float XpBoosterMultiplier() { 
         int level = PreferenceManager.getXpBoosterLevel();
         if (level == 1)
             return 1.0f;
-        return 1 + (level * XP_BOOSTER_OFFSET);
+        return 1 + ((level - 1) * XP_BOOSTER_OFFSET);
     }
 
     public static float cashBoosterMultiplier() {
         int level = PreferenceManager.getCashBoosterLevel();
         if (level == 1)
             return 1.0f;
-        return 1 + (level * CASH_BOOSTER_OFFSET);
+        return 1 + ((level - 1) * CASH_BOOSTER_OFFSET);
     }
 }

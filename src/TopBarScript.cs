@@ -29,6 +29,8 @@ public class TopBarScript : MonoBehaviour
 	
 	public static event System.Action onBackPressed;
 	public InAppScreenHandler inAppScreen;
+	// The last offer's cancel handler: an offer replaces it, and it goes with the top bar.
+	System.Action inAppCanceled;
 	
 	void tweenWhitePiece()
 	{
@@ -73,6 +75,10 @@ public class TopBarScript : MonoBehaviour
 	{
 		InAppHandler.CashPurchased-=OnCashGemsBought;
 		InAppHandler.AdStatusRecieved -= AdStatus;
+	}
+	void OnDestroy()
+	{
+		InAppHandler.InAppCanceled-=inAppCanceled;
 	}
 	void OnCashGemsBought(int c)
 	{
@@ -200,9 +206,8 @@ public class TopBarScript : MonoBehaviour
 			
 		}
 		
-		// A new handler is added on every call and never removed here, so repeated offers pile up
-		// handlers that all run on a single cancel.
-		InAppHandler.InAppCanceled+=()=>{
+		InAppHandler.InAppCanceled-=inAppCanceled;
+		inAppCanceled=()=>{
 			btnBack.gameObject.SetActive(true);
 			Constants.CashSelected=false;
 			CashCoinsPanel.SetActive(true);
@@ -212,6 +217,7 @@ public class TopBarScript : MonoBehaviour
 			// the next offer starts from a fresh prefix.
 			Constants.EventStringStore = "Level"+PreferenceManager.getLevelNumber()+":Store:";
 		};
+		InAppHandler.InAppCanceled+=inAppCanceled;
 		
 	}
 	
@@ -256,7 +262,8 @@ public class TopBarScript : MonoBehaviour
 			
 		}
 		
-		InAppHandler.InAppCanceled+=()=>{
+		InAppHandler.InAppCanceled-=inAppCanceled;
+		inAppCanceled=()=>{
 			btnBack.gameObject.SetActive(true);
 			Constants.CashSelected=false;
 			CashCoinsPanel.SetActive(true);
@@ -264,6 +271,7 @@ public class TopBarScript : MonoBehaviour
 			SingeltonBase<GAManager>.Instance.LogDesignEvent(Constants.EventStringStore+"Fail");
 			Constants.EventStringStore = "Level"+PreferenceManager.getLevelNumber()+":Store:";
 		};
+		InAppHandler.InAppCanceled+=inAppCanceled;
 		
 	}
 	

@@ -98,6 +98,55 @@ public class GameplayTests
 		Assert.Equal(new Vector3(60, 50, 0), Signed3(TestGame.Find<MouseLook>().transform.localEulerAngles));
 	}
 
+	[Fact]
+	public void TheAttackBoosterAddsAFifthOfAShotForEachLevelAboveTheFirst()
+	{
+		Enter(save: () => PreferenceManager.upgradeAttackBoosterLevel(2));
+		TestGame.Run("tap TotalUnitsDialogue onYes", "wait 3.2");
+		var soldier = Alive().Single();
+		Aim(soldier.transform.position);
+		TestGame.Run("tap PlayerCamera onDown", "wait 0.1");
+		Assert.Equal(50.4f - 6 * 1.4f, soldier.health, 3);
+	}
+
+	// A commando killed just after a shot stays in its death pose, and a plane killed in flight
+	// stops flying on (level 13, where planes come).
+	[Fact]
+	public void KilledUnitsStopTheirShotAndTheirFlight()
+	{
+		Enter(13, 0, () => { PreferenceManager.IsEnemey1 = true; PreferenceManager.IsEnemey6 = true; PlayerPrefs.SetInt("PlayerHealth", 5000); });
+		TestGame.Run("tap TotalUnitsDialogue onYes");
+		bool commando = false, plane = false;
+		for (int n = 0; n < 6000 && !(commando && plane); n++)
+		{
+			if (GameObject.Find("newUnitDialogue") != null) TestGame.Run("tap newUnitDialogue onYes", "wait 1.6");
+			TestGame.Run("wait 0.0333");
+			// Every unit is shot down as it comes, so that the waves go on; the first commando only
+			// with its gun still squashed from a shot, whose animation it has still to play.
+			foreach (var e in Alive())
+			{
+				var c = e as EnemyCommandoScript;
+				if (c != null && !commando && c.gunObject.transform.localScale.x > 0.99f) continue;
+				e.setDamage(100000);
+				if (c != null && !commando)
+				{
+					commando = true;
+					TestGame.Run("wait 1");
+					Assert.Equal((int)SoldierAnimScript.SoldierStates.DIE, c.anim.animator.GetInteger("State"));
+				}
+				else if (e.isPlane && !plane)
+				{
+					plane = true;
+					var flying = e.transform.position;
+					TestGame.Run("wait 1");
+					Assert.Equal(flying.x, e.transform.position.x, 3);
+					Assert.Equal(flying.z, e.transform.position.z, 3);
+				}
+			}
+		}
+		Assert.True(commando && plane);
+	}
+
 	static Vector3 Signed3(Vector3 e) { return new Vector3((float)Math.Round(Signed(e.x)), (float)Math.Round(Signed(e.y)), (float)Math.Round(Signed(e.z))); }
 
 	[Fact]
@@ -217,15 +266,19 @@ public class GameplayTests
 		TestGame.Run("touch Touchpad 0 60", "tap PlayerCamera onDown");
 		int most = 0;
 		float reload = 0, longest = 0;
+		// Once the reload is over, no late reload puts the barrel back to rest while it fires.
+		bool restingWhileFiring = false;
 		for (int n = 0; n < 120; n++)
 		{
 			TestGame.Run("wait 0.1");
 			most = Math.Max(most, Constants.totalFires);
 			longest = Math.Max(longest, reload = Constants.totalFires == 0 ? reload + 0.1f : 0);
+			restingWhileFiring |= Constants.totalFires > 0 && look.Gun1Left.GetInteger("State") <= 0;
 		}
 		Assert.InRange(most, Constants.CLIP_SIZE, Constants.CLIP_SIZE + 1);
 		Assert.InRange(longest, 1.9f, 2.5f);
 		Assert.True(Constants.totalFires > 0);
+		Assert.False(restingWhileFiring);
 	}
 
 	[Fact]

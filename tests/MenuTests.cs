@@ -33,6 +33,21 @@ public class MenuTests
 		Assert.Equal(bar.positionTarget[0], bar.transform.localPosition);
 	}
 
+	// The top bar counts the player's level up from 0 over 0.2 s when the menu opens.
+	[Fact]
+	public void TopBarCountsTheLevelUpWhenTheMenuOpens()
+	{
+		TestGame.Start(() => PlayerPrefs.SetInt("XpLevel", 9));
+		var shown = new System.Collections.Generic.List<string>();
+		for (int f = 0; f < 15; f++)
+		{
+			var m = Regex.Match(TestGame.Run("wait 0.0333", "show"), @"txtLevelCount: (\d+)");
+			if (m.Success) shown.Add(m.Groups[1].Value);
+		}
+		Assert.True(shown.Distinct().Count() >= 4, string.Join(",", shown));
+		Assert.Equal("10", shown.Last());
+	}
+
 	// Level 1: no earlier slot; 17 wraps onto slot 2; 30 wraps onto 0, which stands for slot 15.
 	[Theory]
 	[InlineData(1, 0)]

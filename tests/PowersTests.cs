@@ -84,6 +84,18 @@ public class PowersTests
 	}
 
 	[Fact]
+	public void AirStrikeBombsGoOffOnASlowPhonesLongFrames()
+	{
+		Round();
+		TestGame.Run("tap Hud OnAirStrikePressed");
+		// Frames of 1/15 s: a bomb falls 2 units in each, more than the 1 unit about the player's height.
+		for (int f = 0; f < 150 && Live<AirStrikeBomb>().Length == 0; f++) Engine.Step(1f / 15);
+		Assert.Equal(10, Live<AirStrikeBomb>().Length);
+		for (int f = 0; f < 75; f++) Engine.Step(1f / 15);
+		Assert.Empty(Live<AirStrikeBomb>());
+	}
+
+	[Fact]
 	public void LaserMissileHomesOnAnEnemyAndBlastsIt()
 	{
 		TestGame.StartPlayed();
@@ -145,6 +157,10 @@ public class PowersTests
 		Assert.Equal(Vector3.zero, player.shield.transform.localScale);
 		TestGame.Run("tap Hud OnMinesPressed");
 		Assert.Equal(3, Live<MineItemScript>().Length);
+		// The laser missile costs what the mines do.
+		TestGame.Run("tap Hud OnPowerUpBtnPressed", "tap Hud OnLaserMissilePressed");
+		Assert.Single(Live<LaserMissile>());
+		Assert.Equal(1, Power());
 	}
 
 	[Fact]

@@ -87,9 +87,11 @@ public class ResultTests
 	[Fact]
 	public void FailedRoundRetriesWithEnergyAndPaysOnlyItsOwnKills()
 	{
-		Round(() => PreferenceManager.UpdatePlayerHealth(-98));
+		Round(() => { PreferenceManager.UpdatePlayerHealth(-98); PreferenceManager.upgradeXpBoosterLevel(1); });
 		PlayToResult(1);
 		Assert.Equal("LEVEL FAILED", Result.Title.text);
+		// XP for the one kill, not for the units spawned: 10, and a fifth more at XP booster level 2.
+		Assert.Equal(12, PreferenceManager.getPlayerXP());
 		Assert.True(Result.btnRetry.activeSelf);
 		Assert.False(Result.btnContinue.activeSelf);
 		Assert.Equal("0", Result.CoinsText.text);

@@ -71,7 +71,8 @@ public class SceneScriptTests
 		Assert.True(again.meshRenderer.enabled && again.thrust.isPlaying && !again.blast.gameObject.activeSelf);
 	}
 
-	// The player's Canon (MouseLook.Gun) with the saved gun damage: a homing shot at the first
+	// The player's Canon (MouseLook.Gun) with the saved gun damage, each shot after its start
+	// delay: a homing shot at the first
 	// enemy and a straight shot at an enemy's body each hit once and leave a shrinking explosion,
 	// bullet and explosion going back to their pools; a straight shot that meets nothing comes
 	// back after 3 s. Every shot reuses the one pooled bullet.
@@ -91,6 +92,9 @@ public class SceneScriptTests
 			canon.mBulletPattern = pattern;
 			canon.transform.LookAt(at);
 			canon.setFire(canon.transform);
+			// The shot leaves after the cannon's start delay.
+			Assert.DoesNotContain(Engine.AllObjects, g => g.name == "Bullet(Clone)" && g.activeSelf);
+			NoErrors(TestGame.Run("wait " + canon.startDelay.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			var b = Assert.Single(Engine.AllObjects.Where(g => g.name == "Bullet(Clone)")).GetComponent<Bullet>();
 			Assert.True(bullet == null || b == bullet);
 			bullet = b;
@@ -109,7 +113,7 @@ public class SceneScriptTests
 		Assert.True(Assert.Single(Engine.AllObjects.Where(g => g.name == "Explosion(Clone)")).activeSelf);
 		float t = Time.time;
 		Assert.Equal(0, Shoot(Constants.Bullet_Pattern.STRAIGHT, canon.transform.position + Vector3.up));
-		Assert.InRange(Time.time - t, 2.9f, 3.1f);
+		Assert.InRange(Time.time - t - canon.startDelay, 2.9f, 3.1f);
 	}
 
 	// The scenery loader of the first scene is kept across loads and hides the scenery when the

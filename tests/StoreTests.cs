@@ -129,6 +129,9 @@ public class StoreTests
 		var panel = Find<InAppScreenHandler>();
 		Assert.True(panel.cashPacks.activeSelf == cash && panel.coinPacks.activeSelf != cash);
 		Assert.Equal(new[] { 20, 0 }, new[] { getPlayerCoins(), getPlayerCash() });
+		// The next offer's cancel is answered once, not by every offer's handler.
+		log = Run("tap Store " + item, "tap Store " + action, "wait 0.1");
+		Assert.Equal(2, log.Split("Fail").Length);
 		// Only a paid purchase credits the pack, and the top bar counts up to it.
 		var paid = (Action<GooglePurchase>)typeof(GoogleIABManager).GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		paid(new GooglePurchase { productId = pack });
@@ -161,6 +164,9 @@ public class StoreTests
 	{
 		// 600 s away adds 20; the round's store Play takes 10.
 		Menu(() => { setEnergy(50); PlayerPrefs.SetString("sysString", DateTime.Now.AddSeconds(-600).ToBinary().ToString()); });
+		Assert.Equal(0.70f, EnergyHandler.Instance.getEnergyInPercent(), 2);
+		// The engine's own OnApplicationPause(false) after Awake adds no time away again.
+		Run("resume");
 		Assert.Equal(0.70f, EnergyHandler.Instance.getEnergyInPercent(), 2);
 		Run("wait 3");
 		Assert.True(EnergyHandler.Instance.getEnergyInPercent() > 0.7009f); // a second adds 1/30
