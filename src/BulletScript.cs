@@ -38,6 +38,8 @@ public class BulletScript : MonoBehaviour
         if (particleAnimator != null)
         {
             particleAnimator.autodestruct = true;
+            // Detached, so it is not destroyed with the bullet before its particles fade.
+            particleAnimator.transform.parent = null;
         }
 
         Destroy(gameObject);

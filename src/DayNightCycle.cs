@@ -10,8 +10,8 @@ public class DayNightCycle : MonoBehaviour {
 
 	public int changeTime() {
 
-		// Picks the tint from the spawn preference; the last colour is never chosen by this index.
-		RenderSettings.skybox.SetColor ("_Tint", colors[PreferenceManager.getSpawn() %(colors.Length-1)]);
+		// Picks the tint from the spawn preference.
+		RenderSettings.skybox.SetColor ("_Tint", colors[PreferenceManager.getSpawn() %colors.Length]);
 		// The cycling counter is returned but does not choose the tint.
 		return cc=++cc%colors.Length;
 	}

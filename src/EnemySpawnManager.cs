@@ -46,7 +46,7 @@ public class EnemySpawnManager : MonoBehaviour {
 	private int jeepSign = 1;
     private int rocketJeepSign = 1;
     private int copterSign = 1;
-	private int tankSign;
+	private int tankSign = 1;
     private int spc = 0;
     private int tpc = 0;
 	private List <GameObject> spawnPointList;

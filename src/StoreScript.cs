@@ -1446,7 +1446,7 @@ public class StoreScript : MonoBehaviour
 		GAManager.Instance.LogDesignEvent(Constants.eventRegistrationString);
 		UpdateBtn.gameObject.SetActive(true);
 		btnBuy.SetActive(false);
-		setCurrentAndNext(PreferenceManager.getAttackBoosterLevel(), 1, false);
+		setCurrentAndNext(PreferenceManager.getAttackBoosterLevel(), 2, false);
 		SelectedValue = 7;
 	}
 

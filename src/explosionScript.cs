@@ -15,6 +15,6 @@ public class explosionScript : MonoBehaviour {
 		DestroyObject (gameObject);
 	}
 
-	bool detachChildren = false;
-	float timeOut = 1f;
+	public bool detachChildren = false;
+	public float timeOut = 1f;
 }

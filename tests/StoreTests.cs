@@ -69,7 +69,7 @@ public class StoreTests
 		Assert.True(store.btnBuy.activeSelf);
 		Assert.Equal(1, getSelectedGun()); // a locked gun is not equipped
 		Assert.Equal(new[] { "Buy to Use", null, "70" }, See("tap Store OnArmor2", "txtItemDetail", "Current", "txtPrice"));
-		var shown = new[] { "OnHealth 100 110 50", "OnMedKit 0  5", "OnAirStrike 1  7", "OnXpBooster 1 2 3", "OnCashBooster 1 2 4", "OnAttackBooster 1 2 3" };
+		var shown = new[] { "OnHealth 100 110 50", "OnMedKit 0  5", "OnAirStrike 1  7", "OnXpBooster 1 2 3", "OnCashBooster 1 2 4", "OnAttackBooster 1 3 3" };
 		foreach (var item in shown)
 			Assert.Equal(item, item.Split(' ')[0] + " " + string.Join(" ", See("tap Store " + item.Split(' ')[0], "Current", "Next", "txtPrice")));
 		Run("tap Store OnGunsRight");
