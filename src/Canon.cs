@@ -161,9 +161,12 @@ public class Canon : MonoBehaviour {
         }
         else
         {
-            // CPU homing shots target the player. A missing player object throws here.
-            targetObject    = GameObject.FindGameObjectWithTag(Constants.T_PLAYER).gameObject;
-            
+            // CPU homing shots target the player. With no player object, no bullet is spawned.
+            targetObject    = GameObject.FindGameObjectWithTag(Constants.T_PLAYER);
+
+            if(targetObject == null) {
+                return;
+            }
         }
         Bullet b            = getBullet();
 		b.shootSpeed 		= bulletSpeed;

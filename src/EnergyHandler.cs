@@ -36,7 +36,7 @@ public class EnergyHandler : MonoBehaviour {
 
 	public static EnergyHandler GetInstance(){
 		if (Instance == null) {
-			Instance=new EnergyHandler();
+			Instance=new GameObject("EnergyHandler").AddComponent<EnergyHandler>();
 		}
 		return Instance;
 	}

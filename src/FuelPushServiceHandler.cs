@@ -8,10 +8,11 @@ public class FuelPushServiceHandler : MonoBehaviour
 	void Start()
 	{
 		// Only the first handler kept across scenes should survive; extra copies destroy
-		// themselves.
+		// themselves and do nothing more.
 		if (GameObject.FindGameObjectsWithTag("FuelServiceManager").Length > 1)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		
 		DontDestroyOnLoad(gameObject);

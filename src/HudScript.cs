@@ -379,13 +379,12 @@ public class HudScript : MonoBehaviour {
 	}
 	void setPowerValues()
 	{
-		// Each cost is 99 above level 12 and 33 otherwise, because the second test repeats the
-		// first and so 66 is never chosen.
+		// Each cost is 99 above level 12, 66 above level 6 and 33 otherwise.
 		if(PreferenceManager.getAirStrikeLevel() > 12)
 		{
 			pAirstrikePower=99;
 		}
-		else if(PreferenceManager.getAirStrikeLevel() > 12)
+		else if(PreferenceManager.getAirStrikeLevel() > 6)
 		{
 			pAirstrikePower=66;
 		}
@@ -397,7 +396,7 @@ public class HudScript : MonoBehaviour {
 		{
 			pInvulPower=99;
 		}
-		else if(PreferenceManager.getXpBoosterLevel() > 12)
+		else if(PreferenceManager.getXpBoosterLevel() > 6)
 		{
 			pInvulPower=66;
 		}
@@ -409,7 +408,7 @@ public class HudScript : MonoBehaviour {
 		{
 			pMinesPower=99;
 		}
-		else if(PreferenceManager.getCashBoosterLevel() > 12)
+		else if(PreferenceManager.getCashBoosterLevel() > 6)
 		{
 			pMinesPower=66;
 		}

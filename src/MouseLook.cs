@@ -189,6 +189,7 @@ public class MouseLook : MonoBehaviour {
 		g1Sound = gunLeftSound[CurrentGun - 1];
 		g2Sound = gunRightSound[CurrentGun - 1];
 		fireMaterialId = 1;
+		minimumY = -60f;
 		switch(CurrentGun){
 			case 1:
 				Gun1.SetActive(true);
@@ -602,11 +603,11 @@ public class MouseLook : MonoBehaviour {
 
 	private void onMuzzleComplete(){
 		if(SwitchMuzzle){
-			MuzzleFlashRight.SetActive(false);
-			MuzzleFlashLeft.transform.localScale = Vector3.zero;
-		}else{
 			MuzzleFlashLeft.SetActive(false);
 			MuzzleFlashLeft.transform.localScale = Vector3.zero;
+		}else{
+			MuzzleFlashRight.SetActive(false);
+			MuzzleFlashRight.transform.localScale = Vector3.zero;
 		}
 	}
 	

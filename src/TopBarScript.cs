@@ -431,10 +431,10 @@ public class TopBarScript : MonoBehaviour
 
 		Vector3 pos = energyBar.transform.localScale;
 		
-		// Scales from the current width by the energy fraction left after consuming; the level
+		// Scales from the current width to the energy fraction left after consuming; the level
 		// code starts only when the tween completes. Estimated time keeps it running while
 		// timeScale is 0.
-		LeanTween.scaleX(energyBar,EnergyHandler.GetInstance().getEnergyInPercent()*energyBar.transform.localScale.x,0.5f).setOnComplete(reduceEnergyBar).setUseEstimatedTime(true);
+		LeanTween.scaleX(energyBar,EnergyHandler.GetInstance().getEnergyInPercent(),0.5f).setOnComplete(reduceEnergyBar).setUseEstimatedTime(true);
 		
 		Debug.Log("tween startedbar");
 	}
