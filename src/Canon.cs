@@ -154,19 +154,15 @@ public class Canon : MonoBehaviour {
             // Takes whichever enemy-tagged object is found first, not the nearest one. With no
             // enemy, no bullet is spawned.
             targetObject    = GameObject.FindGameObjectWithTag(Constants.T_ENEMY);
-
-            if(targetObject == null) { // This For Instance Issue.. When we were changing scenes during followshot.. Then it was unable to find Enemy
-				return;
-            }
         }
         else
         {
             // CPU homing shots target the player. With no player object, no bullet is spawned.
             targetObject    = GameObject.FindGameObjectWithTag(Constants.T_PLAYER);
+        }
 
-            if(targetObject == null) {
-                return;
-            }
+        if(targetObject == null) { // This For Instance Issue.. When we were changing scenes during followshot.. Then it was unable to find Enemy
+            return;
         }
         Bullet b            = getBullet();
 		b.shootSpeed 		= bulletSpeed;
