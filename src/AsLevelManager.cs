@@ -31,13 +31,13 @@ public class AsLevelManager {
     private int spawnIdCounter = 0;
     private float[] currentHealthArray;
 	private int[] unitIds = {
-        (int) Constants.TROOPER_1,
-        (int) Constants.TROOPER_2,
-        (int) Constants.JEEPER_1,
-        (int) Constants.JEEPER_2,
-        (int) Constants.COPTER,
-        (int) Constants.TANK,
-        (int) Constants.PLANE
+        Constants.TROOPER_1,
+        Constants.TROOPER_2,
+        Constants.JEEPER_1,
+        Constants.JEEPER_2,
+        Constants.COPTER,
+        Constants.TANK,
+        Constants.PLANE
 	};
 
 	

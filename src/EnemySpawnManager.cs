@@ -162,7 +162,7 @@ public class EnemySpawnManager : MonoBehaviour {
         // Counts the boss as a remaining unit so the HUD and kill tracking include it.
         LMC.g_enemyUnitsRemaining++;
         Methods.getHud().updateHUD();
-		EnemyBossScript enemy = (EnemyBossScript)enemyBossPrefab.Spawn(getFixedTankSpawnPoint());
+		EnemyBossScript enemy = enemyBossPrefab.Spawn(getFixedTankSpawnPoint());
 		// Boss health comes from the level manager.
 		enemy.onBossSpawn(levelManagerScript.getBossHealth(),15,null);
 		enemyList.Add(enemy);
@@ -257,51 +257,51 @@ public class EnemySpawnManager : MonoBehaviour {
                 // Flipping the sign makes consecutive units alternate between values 2 apart, e.g.
                 // 10 and 6 for soldiers.
                 soldierSign = soldierSign * -1;
-                EnemySoldierScript soldierScript = (EnemySoldierScript)simpleSoldierPrefab.Spawn(isPAB ? pABSoldierStartPoint().position : getFixedSpawnPoint());
-                soldierScript.onSpawn(levelManagerScript.getEnemyHealth((int)Constants.TROOPER_1), 8 + soldierSign * 2, spawnDrone, pABSoldierEndPoint());
+                EnemySoldierScript soldierScript = simpleSoldierPrefab.Spawn(isPAB ? pABSoldierStartPoint().position : getFixedSpawnPoint());
+                soldierScript.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_1), 8 + soldierSign * 2, spawnDrone, pABSoldierEndPoint());
                 soldierScript.onSpawn(false);
                 enemyList.Add(soldierScript);
                 break;
 
             case 1:
                 rocketSign = rocketSign * -1;
-                EnemyCommandoScript soldierScript2 = (EnemyCommandoScript)commandoPrefab.Spawn(isPAB ? pABSoldierStartPoint().position : getFixedSpawnPoint());
-                soldierScript2.onSpawn(levelManagerScript.getEnemyHealth((int)Constants.TROOPER_2), 8 + rocketSign * 2, spawnDrone, pABSoldierEndPoint());
+                EnemyCommandoScript soldierScript2 = commandoPrefab.Spawn(isPAB ? pABSoldierStartPoint().position : getFixedSpawnPoint());
+                soldierScript2.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_2), 8 + rocketSign * 2, spawnDrone, pABSoldierEndPoint());
                 soldierScript2.onSpawn();
                 enemyList.Add(soldierScript2);
                 break;
 
             case 2:
                 jeepSign = jeepSign * -1;
-                EnemyMGJeepScript enemy1 = (EnemyMGJeepScript)enemyMgJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
-                enemy1.onMgJeepSpawn(levelManagerScript.getEnemyHealth((int)Constants.JEEPER_1), 15 + jeepSign * 2, spawnDrone, pABVehicleEndPoint());
+                EnemyMGJeepScript enemy1 = enemyMgJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
+                enemy1.onMgJeepSpawn(levelManagerScript.getEnemyHealth(Constants.JEEPER_1), 15 + jeepSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(enemy1);
                 break;
 
             case 3:
                 rocketJeepSign = rocketJeepSign * -1;
-                EnemyRocketJeepScript enemy2 = (EnemyRocketJeepScript)enemyRocktJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
-                enemy2.onRocketJeepSpawn(levelManagerScript.getEnemyHealth((int)Constants.JEEPER_2), 15 + rocketJeepSign * 2, spawnDrone, pABVehicleEndPoint());
+                EnemyRocketJeepScript enemy2 = enemyRocktJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
+                enemy2.onRocketJeepSpawn(levelManagerScript.getEnemyHealth(Constants.JEEPER_2), 15 + rocketJeepSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(enemy2);
                 break;
 
             case 5:
                 tankSign = tankSign * -1;
-                EnemyTankScript someTankEnemy = (EnemyTankScript)tankPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
-                someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth((int)Constants.TANK), 15 + tankSign * 2, spawnDrone, pABVehicleEndPoint());
+                EnemyTankScript someTankEnemy = tankPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
+                someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth(Constants.TANK), 15 + tankSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(someTankEnemy);
                 break;
 
             case 4:
                 copterSign = copterSign * -1;
-                EnemyCopterScript someCopterEnemy = (EnemyCopterScript)helicopterPrefab.Spawn(isPAB ? pABCopterStartPoint().position : getFixedCopterSpawnPoint());
-                someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth((int)Constants.COPTER), 70 + copterSign * 5, spawnDrone, pABCopterEndPoint());
+                EnemyCopterScript someCopterEnemy = helicopterPrefab.Spawn(isPAB ? pABCopterStartPoint().position : getFixedCopterSpawnPoint());
+                someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth(Constants.COPTER), 70 + copterSign * 5, spawnDrone, pABCopterEndPoint());
                 enemyList.Add(someCopterEnemy);
                 break;
 
             case 6:
-                EnemyPlaneScript enemyPlane = (EnemyPlaneScript)enemyPlanePrefab.Spawn(isPAB? pABSoldierStartPoint().position : getFixedPlaneSpawnPoint());
-                enemyPlane.onPlaneSpawn(levelManagerScript.getEnemyHealth((int)Constants.PLANE), COMMON_SPAWN_POINT, spawnDrone, pABSoldierEndPoint());
+                EnemyPlaneScript enemyPlane = enemyPlanePrefab.Spawn(isPAB? pABSoldierStartPoint().position : getFixedPlaneSpawnPoint());
+                enemyPlane.onPlaneSpawn(levelManagerScript.getEnemyHealth(Constants.PLANE), COMMON_SPAWN_POINT, spawnDrone, pABSoldierEndPoint());
                 enemyList.Add(enemyPlane);
                 break;
         }
@@ -321,28 +321,28 @@ public class EnemySpawnManager : MonoBehaviour {
             case 0:
                
                 Debug.Log("Soldier");
-                EnemySoldierScript soldierScript = (EnemySoldierScript)simpleSoldierPrefab.Spawn(pPos);
+                EnemySoldierScript soldierScript = simpleSoldierPrefab.Spawn(pPos);
                 soldierScript.Invulnerable = isInvul;
-                soldierScript.onSpawn(levelManagerScript.getEnemyHealth((int)Constants.TROOPER_1), 8, false, pABSoldierEndPoint());
+                soldierScript.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_1), 8, false, pABSoldierEndPoint());
                 soldierScript.onSpawn(pShowArrow);
                 enemyList.Add(soldierScript);
                 break;
 
             case 1:
-                EnemyCommandoScript soldierScript2 = (EnemyCommandoScript)commandoPrefab.Spawn(pPos);
-                soldierScript2.onSpawn(levelManagerScript.getEnemyHealth((int)Constants.TROOPER_2), 15, false, pABSoldierEndPoint());
+                EnemyCommandoScript soldierScript2 = commandoPrefab.Spawn(pPos);
+                soldierScript2.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_2), 15, false, pABSoldierEndPoint());
                 enemyList.Add(soldierScript2);
                 break;
 
             case 5:
-                EnemyTankScript someTankEnemy = (EnemyTankScript)tankPrefab.Spawn(getFixedTankSpawnPoint());
-                someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth((int)Constants.TANK), 20, false,pABVehicleEndPoint());
+                EnemyTankScript someTankEnemy = tankPrefab.Spawn(getFixedTankSpawnPoint());
+                someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth(Constants.TANK), 20, false,pABVehicleEndPoint());
                 enemyList.Add(someTankEnemy);
                 break;
 
             case 4:
-                EnemyCopterScript someCopterEnemy = (EnemyCopterScript)helicopterPrefab.Spawn(getFixedCopterSpawnPoint());
-                someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth((int)Constants.COPTER), 50, false, pABCopterEndPoint());
+                EnemyCopterScript someCopterEnemy = helicopterPrefab.Spawn(getFixedCopterSpawnPoint());
+                someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth(Constants.COPTER), 50, false, pABCopterEndPoint());
                 enemyList.Add(someCopterEnemy);
                 break;
         }

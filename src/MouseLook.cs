@@ -362,7 +362,7 @@ public class MouseLook : MonoBehaviour {
 		if(!isMovementDisabled){
 			float pX = TouchControlsKit.InputManager.GetAxis("Touchpad", "Horizontal"); 
 			float pY = TouchControlsKit.InputManager.GetAxis("Touchpad", "Vertical");
-			float value = (float)Methods.Sign(TouchControlsKit.InputManager.GetAxis("Joystick", "Horizontal"));
+			float value = Methods.Sign(TouchControlsKit.InputManager.GetAxis("Joystick", "Horizontal"));
 
 			if(value == 1){
 				hud.moveRight();

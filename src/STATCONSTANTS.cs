@@ -96,7 +96,7 @@ public class STATCONSTANTS
         int xpAmount = (simpleKills * XP_PER_SIMPLEKILL) + (headshots * XP_PER_HEADSHOT);
 
         // CeilToInt rounds up, so any fraction from the booster adds a whole point.
-        xpAmount = (int)Mathf.CeilToInt(xpAmount * XpBoosterMultiplier());
+        xpAmount = Mathf.CeilToInt(xpAmount * XpBoosterMultiplier());
 
         PreferenceManager.updatePlayerXP(xpAmount);
     }

@@ -308,7 +308,7 @@ public class TopBarScript : MonoBehaviour
 				
 				{
 					btnBack.gameObject.SetActive(false);
-				}else if((int)Constants.prevScene == 0)
+				}else if(Constants.prevScene == Constants.Android_Scene.SPLASH)
 					{
 						btnBack.gameObject.SetActive(false);
 					}
