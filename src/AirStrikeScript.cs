@@ -87,7 +87,7 @@ public class AirStrikeScript : MonoBehaviour {
                         // Here -1 is slightly less likely than +1.
                         float sign 	= (UnityEngine.Random.Range(0,100) > 50) ? -1 : 1;
 						float sign2 	= (UnityEngine.Random.Range(0,100) > 50) ? -1 : 1;
-						AirStrikeBomb bomb = ObjectPoolExtensions.Spawn<AirStrikeBomb>(bombPrefab, jet.transform.position, Quaternion.Euler(sign2*UnityEngine.Random.Range(0f, MAX_THROW_ANGLE), 0f, sign * UnityEngine.Random.Range(0f, MAX_THROW_ANGLE)));
+						AirStrikeBomb bomb = bombPrefab.Spawn(jet.transform.position, Quaternion.Euler(sign2*UnityEngine.Random.Range(0f, MAX_THROW_ANGLE), 0f, sign * UnityEngine.Random.Range(0f, MAX_THROW_ANGLE)));
                         bomb.dropBomb(player.transform.position.y);
                     }
                     else {
@@ -96,7 +96,7 @@ public class AirStrikeScript : MonoBehaviour {
                         // fixed -5 degrees on z.
                         float sign 	= -1;
 						float sign2 	= -1;
-						AirStrikeBomb bomb = ObjectPoolExtensions.Spawn<AirStrikeBomb>(bombPrefab, jet.transform.position, Quaternion.Euler(sign2 * UnityEngine.Random.Range(0f, MAX_THROW_ANGLE), 0f, sign * 5) );
+						AirStrikeBomb bomb = bombPrefab.Spawn(jet.transform.position, Quaternion.Euler(sign2 * UnityEngine.Random.Range(0f, MAX_THROW_ANGLE), 0f, sign * 5) );
                         bomb.dropBomb(player.transform.position.y);
                     }
 

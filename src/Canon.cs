@@ -171,7 +171,7 @@ public class Canon : MonoBehaviour {
 
     private Bullet getBullet()
     {
-        Bullet b            = ObjectPoolExtensions.Spawn<Bullet>(bulletPrefab, BulletTransform.position, BulletTransform.rotation);
+        Bullet b            = bulletPrefab.Spawn(BulletTransform.position, BulletTransform.rotation);
         // Ownership and damage are set on every spawn because pooled bullets are reused.
         b.onSpawn(isPlayerBullet, mBulletDamage);
         return b;

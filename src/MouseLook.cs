@@ -151,8 +151,8 @@ public class MouseLook : MonoBehaviour {
 	void Start() {
 		firePosition = new Transform[2];
 		hud = GameObject.FindGameObjectWithTag("Hud").GetComponent<HudScript>();
-		ObjectPoolExtensions.CreatePool<Bullet>(bulletPrefab);
-		ObjectPoolExtensions.CreatePool<Explosion>(bulletPrefab.explosionPrefab);
+		bulletPrefab.CreatePool();
+		bulletPrefab.explosionPrefab.CreatePool();
 		setGunsFiringRate();
         if (rigidbody){
             rigidbody.freezeRotation = true;

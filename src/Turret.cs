@@ -7,8 +7,8 @@ public class Turret : MonoBehaviour {
 
 	void Start () {
 		// Pools the bullet and its explosion up front so shooting reuses objects.
-		ObjectPoolExtensions.CreatePool<Bullet>(bulletPrefab);
-		ObjectPoolExtensions.CreatePool<Explosion>(bulletPrefab.explosionPrefab);
+		bulletPrefab.CreatePool();
+		bulletPrefab.explosionPrefab.CreatePool();
 	}
 	
 	void Update () {
