@@ -498,7 +498,6 @@ public class EnemyScript : MonoBehaviour
         // game is not checked here.
         while (!playerScript.isPlayerDead())
         {
-			Vector3 firePos = firePosition == null ? transform.position : firePosition.position;
 			OnGunFired();
             playerScript.setDamage(fireDamage ,unitId);
 

@@ -21,7 +21,7 @@ public class GunAnimScript : MonoBehaviour
     /// </summary>
     public void Gun1Call()
     {
-        LTDescr Gun1Anim1 = LeanTween.moveLocalZ(Gun1Parent, -0.0377f, 0.35f).setOnComplete(Gun1Done); 
+        LeanTween.moveLocalZ(Gun1Parent, -0.0377f, 0.35f).setOnComplete(Gun1Done); 
     }
 
     void Gun1Done()
@@ -31,7 +31,7 @@ public class GunAnimScript : MonoBehaviour
 
     public void Gun2Call()
     {
-        LTDescr Gun2Anim1 = LeanTween.moveLocalZ(Gun2Parent, 1.85f, 0.13f).setOnComplete(Gun2Done);
+        LeanTween.moveLocalZ(Gun2Parent, 1.85f, 0.13f).setOnComplete(Gun2Done);
     }
 
     void Gun2Done()
@@ -41,7 +41,7 @@ public class GunAnimScript : MonoBehaviour
 
     public void Gun4Call()
     {
-        LTDescr Gun1Anim1 = LeanTween.moveLocalZ(gameObject, -0.07259f, 0.35f).setOnComplete(Gun4Done);
+        LeanTween.moveLocalZ(gameObject, -0.07259f, 0.35f).setOnComplete(Gun4Done);
     }
 
     void Gun4Done()

@@ -278,8 +278,7 @@ public class HudScript : MonoBehaviour {
 	}
 	public int getTotalEnemies(){
 		// This searches the whole scene on every call.
-		GameObject[] getAllEnemies = GameObject.FindGameObjectsWithTag("enemy");
-		return getAllEnemies.Length;
+		return GameObject.FindGameObjectsWithTag("enemy").Length;
 	}
 
 	public void On3()

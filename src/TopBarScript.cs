@@ -429,8 +429,6 @@ public class TopBarScript : MonoBehaviour
 		
 		EnergyHandler.Instance.consumeEnergyForLevel();
 
-		Vector3 pos = energyBar.transform.localScale;
-		
 		// Scales from the current width to the energy fraction left after consuming; the level
 		// code starts only when the tween completes. Estimated time keeps it running while
 		// timeScale is 0.
