@@ -53,7 +53,7 @@ public class EnemyMGJeepScript : EnemyScript
         model.SetActive(false);
         blastAnimObject.SetActive(true);
         // Random bonus in the 13–16 range; the bounds follow Methods.getRandomNumber.
-        Constants.killBonus += Methods.getRandomNumber(13, 16);     
+        Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_MGJEEP_MIN, STATCONSTANTS.BONUS_MGJEEP_MAX);     
         Constants.kill_count_mgJeep++;
         Constants.total_kill++;
         // Logged only once the tutorial flag is set, e.g. "Level3:Enemy12".

@@ -42,7 +42,7 @@ public class EnemyPlaneScript : EnemyScript
         // Tweens local Y to 2 over one second while dying.
         LeanTween.moveLocalY(gameObject,2,1f);
         // Random bonus in the 26–29 range, per Methods.getRandomNumber bounds.
-        Constants.killBonus += Methods.getRandomNumber(26, 29);     
+        Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_PLANE_MIN, STATCONSTANTS.BONUS_PLANE_MAX);     
         Constants.kill_count_plane++;
         particles.emit = true;
         Constants.total_kill++;

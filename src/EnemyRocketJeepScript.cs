@@ -60,7 +60,7 @@ public class EnemyRocketJeepScript : EnemyScript
         Methods.playParticles(particles, true);
         blastAnimObject.SetActive(true);
         // Random bonus in the 17–20 range, per Methods.getRandomNumber bounds.
-        Constants.killBonus += Methods.getRandomNumber(17, 20);
+        Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_ROCKETJEEP_MIN, STATCONSTANTS.BONUS_ROCKETJEEP_MAX);
         Constants.kill_count_rocketjeep++;
     }
 }

@@ -44,7 +44,7 @@ public class EnemySoldierScript : EnemyScript
         baseGunScale = gunObject.transform.localScale;
         Methods.stopSound(stepsSound);
         LeanTween.rotateLocal(model, new Vector3(0f, 40, 0f), 0.1f).setUseEstimatedTime(true);
-        anim.setAnimState(1);
+        anim.setAnimState(SoldierAnimScript.SoldierStates.FIREIN);
 
     }
     public override void OnGunFired()
@@ -55,7 +55,7 @@ public class EnemySoldierScript : EnemyScript
         gunObject.transform.localScale = new Vector3(baseGunScale.x * 0.7f, baseGunScale.y * 1.3f, baseGunScale.z);
         LeanTween.scale(gunObject, baseGunScale, 0.3f);
 
-        // Each shot sets anim state 1 after fireRate seconds and 4 another 0.2 s later; shots
+        // Each shot sets FIREIN after fireRate seconds and IDLE another 0.2 s later; shots
         // closer than that overlap.
         StartCoroutine("Fire");
        
@@ -63,26 +63,26 @@ public class EnemySoldierScript : EnemyScript
     IEnumerator Fire()
     {
         yield return new WaitForSeconds(fireRate);
-        anim.setAnimState(1);
+        anim.setAnimState(SoldierAnimScript.SoldierStates.FIREIN);
         StartCoroutine("IDle");
        
     }
     IEnumerator IDle()
     {
         yield return new WaitForSeconds(0.2f);
-        anim.setAnimState(4);
+        anim.setAnimState(SoldierAnimScript.SoldierStates.IDLE);
         
     }
     public override void playDeathAnimation()
     {
         LeanTween.rotateLocal(model, new Vector3(0f, 0, 0f), 0.1f).setUseEstimatedTime(true);
-        anim.setAnimState(2);
+        anim.setAnimState(SoldierAnimScript.SoldierStates.DIE);
         arrow.SetActive(false);
         Methods.stopSound(stepsSound);
         fireSound.Stop();
         base.playDeathAnimation();
         HeadArea.SetActive(false);
-        Constants.killBonus += Methods.getRandomNumber(5,7);
+        Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_SOLDIER_MIN, STATCONSTANTS.BONUS_SOLDIER_MAX);
         Constants.kill_count_soldier++;
         Constants.total_kill++;
         if (PreferenceManager.getGameTutorialShowin())

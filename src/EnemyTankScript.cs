@@ -86,7 +86,7 @@ public class EnemyTankScript : EnemyScript
         // Unlock is requested on every tank death, not just the first.
         PlayServicesManager.UnlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
         // Random bonus in the 25–28 range, per Methods.getRandomNumber bounds.
-        Constants.killBonus += Methods.getRandomNumber(25,28);
+        Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_TANK_MIN, STATCONSTANTS.BONUS_TANK_MAX);
         Constants.kill_count_tank++;
         Constants.total_kill++;
         if (PreferenceManager.getGameTutorialShowin())

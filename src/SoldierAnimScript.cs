@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives a soldier's Animator through its integer "State" parameter. The values follow the
-/// soldiers' own calls (EnemySoldierScript sets 1 to fire, 2 on death and 4 after a shot, where
-/// EnemyCommandoScript sets FIREIN, DIE and IDLE), not the numbering listed in ANIMSTATES.
+/// soldiers' own calls (FIREIN 1 to fire, DIE 2 on death, IDLE 4 after a shot), not the numbering
+/// listed in ANIMSTATES.
 /// </summary>
 public class SoldierAnimScript : MonoBehaviour {
 
