@@ -271,7 +271,7 @@ public class HudScript : MonoBehaviour {
 			currentPower-=pMinesPower;
 			int bonus = PreferenceManager.getAttackBoosterLevel ();
 			// Damage grows by 5 for each attack booster level, so level 4 gives 100 + 4 * 5 = 120.
-			Constants.LASER_DAMAGE =  100 + (bonus * 5);
+			Constants.LASER_DAMAGE =  Constants.LASER_ATTACK_BASE_DAMAGE + (bonus * Constants.SPECIAL_POWER_DAMAGE_UPGRADE);
 			laserMissile.fireMissile ();
 			Methods.playSound(minePlotSound);
 		}
@@ -306,10 +306,10 @@ public class HudScript : MonoBehaviour {
 	public void OnPowerUpBtnPressed()
 	{
 		// One coin refills power to the stored maximum, and only when power is below that maximum.
-		if(PreferenceManager.getPlayerCoins() >= 1 && currentPower<PreferenceManager.getPlayePower())
+		if(PreferenceManager.getPlayerCoins() >= STATCONSTANTS.POWER_REFILL_PRICE && currentPower<PreferenceManager.getPlayePower())
 		{
 			currentPower = PreferenceManager.getPlayePower();
-			PreferenceManager.decrementPlayerCoins(1);
+			PreferenceManager.decrementPlayerCoins(STATCONSTANTS.POWER_REFILL_PRICE);
 			UpdateCoin();
 			Methods.playSound(plusBtnSound);
 		}
@@ -379,41 +379,41 @@ public class HudScript : MonoBehaviour {
 	void setPowerValues()
 	{
 		// Each cost is 99 above level 12, 66 above level 6 and 33 otherwise.
-		if(PreferenceManager.getAirStrikeLevel() > 12)
+		if(PreferenceManager.getAirStrikeLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
 		{
-			pAirstrikePower=99;
+			pAirstrikePower=STATCONSTANTS.ADVANCED_POWER;
 		}
-		else if(PreferenceManager.getAirStrikeLevel() > 6)
+		else if(PreferenceManager.getAirStrikeLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
 		{
-			pAirstrikePower=66;
-		}
-		else
-		{
-			pAirstrikePower=33;
-		}
-		if(PreferenceManager.getXpBoosterLevel() > 12)
-		{
-			pInvulPower=99;
-		}
-		else if(PreferenceManager.getXpBoosterLevel() > 6)
-		{
-			pInvulPower=66;
+			pAirstrikePower=STATCONSTANTS.INTERMEDIATE_POWER;
 		}
 		else
 		{
-			pInvulPower=33;
+			pAirstrikePower=STATCONSTANTS.PRIMARY_POWER;
 		}
-		if(PreferenceManager.getCashBoosterLevel() > 12)
+		if(PreferenceManager.getXpBoosterLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
 		{
-			pMinesPower=99;
+			pInvulPower=STATCONSTANTS.ADVANCED_POWER;
 		}
-		else if(PreferenceManager.getCashBoosterLevel() > 6)
+		else if(PreferenceManager.getXpBoosterLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
 		{
-			pMinesPower=66;
+			pInvulPower=STATCONSTANTS.INTERMEDIATE_POWER;
 		}
 		else
 		{
-			pMinesPower=33;
+			pInvulPower=STATCONSTANTS.PRIMARY_POWER;
+		}
+		if(PreferenceManager.getCashBoosterLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
+		{
+			pMinesPower=STATCONSTANTS.ADVANCED_POWER;
+		}
+		else if(PreferenceManager.getCashBoosterLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
+		{
+			pMinesPower=STATCONSTANTS.INTERMEDIATE_POWER;
+		}
+		else
+		{
+			pMinesPower=STATCONSTANTS.PRIMARY_POWER;
 		}
 	}
 	public void resetPowers()

@@ -104,7 +104,7 @@ public class LaserMissile : MonoBehaviour {
 		
 			mLaserLevel = PreferenceManager.getAttackBoosterLevel();
 			// Damage rises 5 per booster level, e.g. level 4 gives 100 + 4 * 5 = 120.
-			Constants.LASER_DAMAGE = 100 + mLaserLevel * 5;
+			Constants.LASER_DAMAGE = Constants.LASER_ATTACK_BASE_DAMAGE + mLaserLevel * Constants.SPECIAL_POWER_DAMAGE_UPGRADE;
 
 			Debug.Log("LASER_DAMAGE" + Constants.LASER_DAMAGE);
 		
