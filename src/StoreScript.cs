@@ -22,8 +22,8 @@ public class StoreScript : MonoBehaviour
 	public const bool CASH = false;
 	public const bool COIN = true;
 	/// <summary>
-	/// Each selector list shows a window of three buttons; the scroll code below hard-codes that
-	/// three.
+	/// Each selector list shows a window of three buttons; the scroll code below moves that
+	/// window.
 	/// </summary>
 	public const int GUNS_IN_VIEW = 3;
 	public const int POWERS_IN_VIEW = 3;
@@ -166,22 +166,22 @@ public class StoreScript : MonoBehaviour
 	void Start()
 	{
 		//Gun
-		activeGunButtons = new GameObject[3];
+		activeGunButtons = new GameObject[GUNS_IN_VIEW];
 		
-		activePowerButtons = new GameObject[3];
-		activeAmorButtons = new GameObject[3];
+		activePowerButtons = new GameObject[POWERS_IN_VIEW];
+		activeAmorButtons = new GameObject[ARMOR_IN_VIEW];
 		
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < GUNS_IN_VIEW; i++)
 		{
 			activeGunButtons[i] = GunButtons[i];
 		}
 
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < POWERS_IN_VIEW; i++)
 		{
 			activePowerButtons[i] = PowerButtons[i];
 		}
 
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < ARMOR_IN_VIEW; i++)
 		{
 			activeAmorButtons[i] = ArmorButtons[i];
 		}
@@ -410,17 +410,17 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	void EnergyWarningDialogYesButtonCallback()
 	{
-		if (PreferenceManager.getPlayerCoins() >= 10)
+		if (PreferenceManager.getPlayerCoins() >= Constants.REFILL_COST_GEM)
 		{
 			EnergyHandler.Instance.fillFullEnergy();
-			PreferenceManager.decrementPlayerCoins(10);
+			PreferenceManager.decrementPlayerCoins(Constants.REFILL_COST_GEM);
 			UpdateEnergy();
 			updateCashCoin();
 		}
 		else
 		{
 			Constants.CashSelected = false;
-			int gemsRequired = 10 - PreferenceManager.getPlayerCoins();
+			int gemsRequired = Constants.REFILL_COST_GEM - PreferenceManager.getPlayerCoins();
 			topBar.showGemsDirect(gemsRequired);
 		}
 
@@ -546,11 +546,11 @@ public class StoreScript : MonoBehaviour
 					Constants.eventRegistrationString += ":Upgrade";
 					GAManager.Instance.LogDesignEvent(Constants.eventRegistrationString);
 				}
-				PreferenceManager.UpdatePlayerHealth(10);
+				PreferenceManager.UpdatePlayerHealth(SC.HEALTH_STEP);
 				PreferenceManager.decrementPlayerCash(reqValue);
 				setPriceAndImage(CASH, getHealthCost());
 				updateCashCoin();
-				setCurrentAndNext(PreferenceManager.getPlayeHealth(), 10, false);
+				setCurrentAndNext(PreferenceManager.getPlayeHealth(), SC.HEALTH_STEP, false);
 			}
 			else
 			{
@@ -628,7 +628,7 @@ public class StoreScript : MonoBehaviour
 					}
 					setCurrentAndNext(PreferenceManager.getAirGunRate1(), 1, false);
 					updateCashCoin();
-					setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+					setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					// During the tutorial, SelectedGun is cleared after the first gun-1 upgrade so
 					// further taps do not upgrade again.
 					if(!PreferenceManager.getStoreTutorialShown() && OnGun1UpgradePressed != null)
@@ -662,7 +662,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate2(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -689,7 +689,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate3(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -716,7 +716,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate4(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -744,7 +744,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate5(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -771,7 +771,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate6(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -798,7 +798,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate7(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -825,7 +825,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate8(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -852,7 +852,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate9(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -879,7 +879,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate10(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -906,7 +906,7 @@ public class StoreScript : MonoBehaviour
 						}
 						setCurrentAndNext(PreferenceManager.getAirGunRate11(), 1, false);
 						updateCashCoin();
-						setPriceAndImage(false, getGunUpgradePrice(SelectedGun));
+						setPriceAndImage(CASH, getGunUpgradePrice(SelectedGun));
 					}
 					else
 					{
@@ -1461,7 +1461,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail("Player Health", "Increase health", false);
 		UpdateBtn.gameObject.SetActive(true);
 		btnBuy.SetActive(false);
-		setCurrentAndNext(PreferenceManager.getPlayeHealth(), 10, false);
+		setCurrentAndNext(PreferenceManager.getPlayeHealth(), SC.HEALTH_STEP, false);
 		SelectedValue = 5;
 	}
 
@@ -1598,17 +1598,17 @@ public class StoreScript : MonoBehaviour
 	// upgrade costs
 	public int getHealthCost()
 	{
-		return 50 + ((PreferenceManager.getPlayeHealth() - 100) / 10) * 50;
+		return SC.HEALTH_BASE_COST + ((PreferenceManager.getPlayeHealth() - SC.INITIAL_HEALTH) / SC.HEALTH_STEP) * SC.HEALTH_STEP_COST;
 	}
 
 	public int getMedKitCost()
 	{
-		return 5;
+		return SC.MEDKIT_COST;
 	}
 
 	public int getAirstrikeCost()
 	{
-		return 7;
+		return SC.BASE_PRICE_AIRSTRIKE;
 	}
 
 	/// <summary>
@@ -1616,7 +1616,7 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	public int getCashBoosterCost()
 	{
-		return 2 + (2 * PreferenceManager.getCashBoosterLevel());
+		return SC.BASE_PRICE_CASHBOOSTER + (2 * PreferenceManager.getCashBoosterLevel());
 	}
 
 	/// <summary>
@@ -1629,7 +1629,7 @@ public class StoreScript : MonoBehaviour
 
 	public int getXpBoosterCost()
 	{
-		return 1 + 2 * PreferenceManager.getXpBoosterLevel();
+		return SC.BASE_PRICE_XPBOOSTER + 2 * PreferenceManager.getXpBoosterLevel();
 	}
 
 	/// <summary>
@@ -1753,15 +1753,15 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	int getPowerCoinStep(int powerLevel)
 	{
-		if (powerLevel >= 12)
+		if (powerLevel >= SC.P_LEVEL_3)
 		{
-			return 4;
+			return SC.PRICE_STEPPING_POWER_ADVANCED;
 		}
-		else if (powerLevel >= 6)
+		else if (powerLevel >= SC.P_LEVEL_2)
 		{
-			return 3;
+			return SC.PRICE_STEPPING_POWER_INTERMEDIATE;
 		}
-		return 2;
+		return SC.PRICE_STEPPING_POWER_PRIMARY;
 	}
 
 	/// <summary>
@@ -1769,7 +1769,7 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	public void checkGunsUnlocked()
 	{
-		for (int i = 0; i < 11; i++)
+		for (int i = 0; i < STATCONSTANTS.TOTAL_GUNS; i++)
 		{
 			Locks[i].SetActive(!PreferenceManager.getIsGunUnLocked(i + 1));
 		}
@@ -1777,7 +1777,7 @@ public class StoreScript : MonoBehaviour
 
 	public void checkGunSelected()
 	{
-		for (int i = 0; i < 11; i++)
+		for (int i = 0; i < STATCONSTANTS.TOTAL_GUNS; i++)
 		{
 			if (PreferenceManager.getSelectedGun() == (i + 1))
 			{
@@ -2035,7 +2035,7 @@ public class StoreScript : MonoBehaviour
 		{
 			activeGunButtons[0].SetActive(false);
 			gunPanelCounter++;
-			for (int i = gunPanelCounter; i < gunPanelCounter + 3; i++)
+			for (int i = gunPanelCounter; i < gunPanelCounter + GUNS_IN_VIEW; i++)
 			{
 				GunButtons[i].SetActive(true);
 				activeGunButtons[k] = GunButtons[i];
@@ -2054,7 +2054,7 @@ public class StoreScript : MonoBehaviour
 			k = 2;
 			activeGunButtons[2].SetActive(false);
 			gunPanelCounter--;
-			for (int i = gunPanelCounter + 3 - 1; i >= gunPanelCounter; i--)
+			for (int i = gunPanelCounter + GUNS_IN_VIEW - 1; i >= gunPanelCounter; i--)
 			{
 				GunButtons[i].SetActive(true);
 				activeGunButtons[k] = GunButtons[i];
@@ -2076,7 +2076,7 @@ public class StoreScript : MonoBehaviour
 		{
 			activePowerButtons[0].SetActive(false);
 			powerPanelCounter++;
-			for (int i = powerPanelCounter; i < powerPanelCounter + 3; i++)
+			for (int i = powerPanelCounter; i < powerPanelCounter + POWERS_IN_VIEW; i++)
 			{
 				PowerButtons[i].SetActive(true);
 				activePowerButtons[k] = PowerButtons[i];
@@ -2095,7 +2095,7 @@ public class StoreScript : MonoBehaviour
 			k = 2;
 			activePowerButtons[2].SetActive(false);
 			powerPanelCounter--;
-			for (int i = powerPanelCounter + 3 - 1; i >= powerPanelCounter; i--)
+			for (int i = powerPanelCounter + POWERS_IN_VIEW - 1; i >= powerPanelCounter; i--)
 			{
 				PowerButtons[i].SetActive(true);
 				activePowerButtons[k] = PowerButtons[i];
@@ -2117,7 +2117,7 @@ public class StoreScript : MonoBehaviour
 		{
 			activeAmorButtons[0].SetActive(false);
 			armorPanelCounter++;
-			for (int i = armorPanelCounter; i < armorPanelCounter + 3; i++)
+			for (int i = armorPanelCounter; i < armorPanelCounter + ARMOR_IN_VIEW; i++)
 			{
 				ArmorButtons[i].SetActive(true);
 				activeAmorButtons[k] = ArmorButtons[i];
@@ -2135,7 +2135,7 @@ public class StoreScript : MonoBehaviour
 			k = 2;
 			activeAmorButtons[2].SetActive(false);
 			armorPanelCounter--;
-			for (int i = armorPanelCounter + 3 - 1; i >= armorPanelCounter; i--)
+			for (int i = armorPanelCounter + ARMOR_IN_VIEW - 1; i >= armorPanelCounter; i--)
 			{
 				ArmorButtons[i].SetActive(true);
 				activeAmorButtons[k] = ArmorButtons[i];
@@ -2156,7 +2156,7 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	public void checkArmorUnlocked()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < STATCONSTANTS.TOTAL_ARMOR; i++)
 		{
 			ArmorLocks[i].SetActive(!PreferenceManager.getIsArmorUnLocked(i + 1));
 		}
@@ -2164,7 +2164,7 @@ public class StoreScript : MonoBehaviour
 
 	public void checkArmorSelected()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < STATCONSTANTS.TOTAL_ARMOR; i++)
 		{
 			if (PreferenceManager.getSelectedArmor() == (i + 1))
 			{
