@@ -59,7 +59,7 @@ public class AsLevelManager {
 	private int[] unitMaxCountArray = {5, 5,5,5,5,5,-1,5,1};
 
 	// Individual Count
-	private int[] individualEnemyCount = new int[7];
+	private int[] individualEnemyCount = new int[TOTAL_ENEMIES];
     // Paratroopers Level Checker
     private bool lvlHasParatrooper;
     
@@ -110,11 +110,11 @@ public class AsLevelManager {
     }
 
 	/// <summary>
-	/// When the mission type is non-zero the queue wraps round forever; when it is zero, -1 is
-	/// returned once all ids are used, and spawnEnemy ignores -1 because no case matches it.
+	/// Outside KillNUnits missions the queue wraps round forever; in KillNUnits, -1 is returned
+	/// once all ids are used, and spawnEnemy ignores -1 because no case matches it.
 	/// </summary>
 	public int generateEnemyId() {
-        if (Constants.currentMissionType != 0)
+        if (Constants.currentMissionType != Constants.MissionType.KillNUnits)
         {
             if (spawnIdCounter == enemySpawnId.Length)
             {
@@ -251,10 +251,10 @@ public class AsLevelManager {
 	}
 
 	private bool isEnemyUnlocked(int enemyId) {
-        // PointAtoB missions never unlock id 6.
+        // PointAtoB missions never unlock the plane (id 6).
         if (Constants.currentMissionType == Constants.MissionType.PointAtoB)
         {
-            if (enemyId == 6)
+            if (enemyId == Constants.PLANE)
                 return false;
         }
         return currentLevel >= unitUnlockLevelArray[enemyId]; 
@@ -267,12 +267,12 @@ public class AsLevelManager {
 	/// Base 1, plus 1 if health is at least 70, plus 2 on a boss level; the range is 1 to 4.
 	/// </summary>
 	public int calculateStagebonus(float healthPercent) {
-		int a =1;
+		int a =STATCONSTANTS.BONUS_LEVEL_COMPLETION;
 		if(healthPercent >= 70.0f) {
-			a++;
+			a+= STATCONSTANTS.BONUS_GOOD_HEALTH;
 		}
 		if(IsBossLevel()) {
-			a+= 2;
+			a+= STATCONSTANTS.BONUS_BOSS_LEVEL;
 		}
 
 		return a;
@@ -281,7 +281,7 @@ public class AsLevelManager {
 	public int calculateStageCompletionCash() {
 
 		// getRandomNumber(500,700)/1000 scales kill cash by roughly 0.5 to 0.7.
-		float randomfactor = Methods.getRandomNumber(500,700)/1000.0f;
+		float randomfactor = Methods.getRandomNumber(STATCONSTANTS.MIN_LIMIT,STATCONSTANTS.MAX_LIMIT)/STATCONSTANTS.DIVIDER;
 		float killpointCash = Constants.kill_count_soldier*10.0f + Constants.kill_count_copter*60.0f+ Constants.kill_count_tank*3;
 		
 		int total = (int)(randomfactor*killpointCash);

@@ -354,7 +354,7 @@ public class Constants {
     public static MissionType getMissionType()
     {
         // The mission type alternates with the parity of MissionTypeCounter.
-        MissionType missionType     = (MissionType)(PreferenceManager.MissionTypeCounter % 2);
+        MissionType missionType     = (MissionType)(PreferenceManager.MissionTypeCounter % TOTAL_MISSION_TYPES);
 
         // The divisor is REFILL_COST_GEM, which is 10. Every tenth level, and level 0, is forced
         // to KillNUnits, and changing the gem price moves these levels.

@@ -88,7 +88,7 @@ public class EnemySpawnManager : MonoBehaviour {
         {
             // Before the tutorial flag is set, 8 units must be killed; the tutorial coroutine
             // spawns them.
-            LMC.g_enemyUnitsRemaining = 8;
+            LMC.g_enemyUnitsRemaining = TUTORIAL_ENEMIES;
         }
         else
         {
@@ -137,9 +137,9 @@ public class EnemySpawnManager : MonoBehaviour {
                 // Spawns only the first TUTORIAL_ENEMIES soldiers; after that the counter keeps
                 // rising and the loop waits for the remaining kills with the last timer.
                 if(tutorialEnemyCounter < TUTORIAL_ENEMIES) {
-                    spawnEnemy(0);
+                    spawnEnemy(Constants.TROOPER_1);
                     // Next wait is 3.00 to 5.50 seconds.
-                    spawnTimer = Methods.getRandomNumber(300,550)/100.0f;
+                    spawnTimer = Methods.getRandomNumber(LMC.ENEMY_INTERVAL_MIN, LMC.ENEMY_INTERVAL_MAX)/100.0f;
                 }
                 tutorialEnemyCounter++;
             }
@@ -193,10 +193,10 @@ public class EnemySpawnManager : MonoBehaviour {
 		{
 			// Skips a spawn while paused, while the player is dead, while gameplay is stopped, or
 			// while 5 or more units are in the scene; the loop still waits spawnTimer.
-			if (!Methods.isPaused() && !player.isPlayerDead()  && !Constants.hasGameplayStopped && Constants.UNITS_IN_SCENE < 5)
+			if (!Methods.isPaused() && !player.isPlayerDead()  && !Constants.hasGameplayStopped && Constants.UNITS_IN_SCENE < Constants.MAX_SPAWNABLE)
 			{
 			spawnEnemy(levelManagerScript.generateEnemyId());
-			spawnTimer = Methods.getRandomNumber(300,550)/100.0f;
+			spawnTimer = Methods.getRandomNumber(LMC.ENEMY_INTERVAL_MIN, LMC.ENEMY_INTERVAL_MAX)/100.0f;
 			Debug.Log("Spawning");
 				 
 			}
@@ -224,7 +224,7 @@ public class EnemySpawnManager : MonoBehaviour {
             if (!Methods.isPaused() && !player.isPlayerDead() && Constants.PAB_CurrentEnemyPresent < Constants.PAB_MaxEnemyPresent)
             {
                 spawnEnemy(levelManagerScript.generateEnemyId());
-                spawnTimer = Methods.getRandomNumber(300, 550) / 100.0f;
+                spawnTimer = Methods.getRandomNumber(LMC.ENEMY_INTERVAL_MIN, LMC.ENEMY_INTERVAL_MAX) / 100.0f;
             }
             yield return new WaitForSeconds(spawnTimer);
         }
@@ -253,7 +253,7 @@ public class EnemySpawnManager : MonoBehaviour {
 		switch (pEnemyType)
 		{
 			
-            case 0:
+            case Constants.TROOPER_1:
                 // Flipping the sign makes consecutive units alternate between values 2 apart, e.g.
                 // 10 and 6 for soldiers.
                 soldierSign = soldierSign * -1;
@@ -263,7 +263,7 @@ public class EnemySpawnManager : MonoBehaviour {
                 enemyList.Add(soldierScript);
                 break;
 
-            case 1:
+            case Constants.TROOPER_2:
                 rocketSign = rocketSign * -1;
                 EnemyCommandoScript soldierScript2 = commandoPrefab.Spawn(isPAB ? pABSoldierStartPoint().position : getFixedSpawnPoint());
                 soldierScript2.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_2), 8 + rocketSign * 2, spawnDrone, pABSoldierEndPoint());
@@ -271,35 +271,35 @@ public class EnemySpawnManager : MonoBehaviour {
                 enemyList.Add(soldierScript2);
                 break;
 
-            case 2:
+            case Constants.JEEPER_1:
                 jeepSign = jeepSign * -1;
                 EnemyMGJeepScript enemy1 = enemyMgJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
                 enemy1.onMgJeepSpawn(levelManagerScript.getEnemyHealth(Constants.JEEPER_1), 15 + jeepSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(enemy1);
                 break;
 
-            case 3:
+            case Constants.JEEPER_2:
                 rocketJeepSign = rocketJeepSign * -1;
                 EnemyRocketJeepScript enemy2 = enemyRocktJeepPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
                 enemy2.onRocketJeepSpawn(levelManagerScript.getEnemyHealth(Constants.JEEPER_2), 15 + rocketJeepSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(enemy2);
                 break;
 
-            case 5:
+            case Constants.TANK:
                 tankSign = tankSign * -1;
                 EnemyTankScript someTankEnemy = tankPrefab.Spawn(isPAB ? pABVehicleStartPoint().position : getFixedTankSpawnPoint());
                 someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth(Constants.TANK), 15 + tankSign * 2, spawnDrone, pABVehicleEndPoint());
                 enemyList.Add(someTankEnemy);
                 break;
 
-            case 4:
+            case Constants.COPTER:
                 copterSign = copterSign * -1;
                 EnemyCopterScript someCopterEnemy = helicopterPrefab.Spawn(isPAB ? pABCopterStartPoint().position : getFixedCopterSpawnPoint());
                 someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth(Constants.COPTER), 70 + copterSign * 5, spawnDrone, pABCopterEndPoint());
                 enemyList.Add(someCopterEnemy);
                 break;
 
-            case 6:
+            case Constants.PLANE:
                 EnemyPlaneScript enemyPlane = enemyPlanePrefab.Spawn(isPAB? pABSoldierStartPoint().position : getFixedPlaneSpawnPoint());
                 enemyPlane.onPlaneSpawn(levelManagerScript.getEnemyHealth(Constants.PLANE), COMMON_SPAWN_POINT, spawnDrone, pABSoldierEndPoint());
                 enemyList.Add(enemyPlane);
@@ -318,7 +318,7 @@ public class EnemySpawnManager : MonoBehaviour {
         switch (pEnemyType)
         {
 
-            case 0:
+            case Constants.TROOPER_1:
                
                 Debug.Log("Soldier");
                 EnemySoldierScript soldierScript = simpleSoldierPrefab.Spawn(pPos);
@@ -328,19 +328,19 @@ public class EnemySpawnManager : MonoBehaviour {
                 enemyList.Add(soldierScript);
                 break;
 
-            case 1:
+            case Constants.TROOPER_2:
                 EnemyCommandoScript soldierScript2 = commandoPrefab.Spawn(pPos);
                 soldierScript2.onSpawn(levelManagerScript.getEnemyHealth(Constants.TROOPER_2), 15, false, pABSoldierEndPoint());
                 enemyList.Add(soldierScript2);
                 break;
 
-            case 5:
+            case Constants.TANK:
                 EnemyTankScript someTankEnemy = tankPrefab.Spawn(getFixedTankSpawnPoint());
                 someTankEnemy.onTankSpawn(levelManagerScript.getEnemyHealth(Constants.TANK), 20, false,pABVehicleEndPoint());
                 enemyList.Add(someTankEnemy);
                 break;
 
-            case 4:
+            case Constants.COPTER:
                 EnemyCopterScript someCopterEnemy = helicopterPrefab.Spawn(getFixedCopterSpawnPoint());
                 someCopterEnemy.onCopterSpawn(levelManagerScript.getEnemyHealth(Constants.COPTER), 50, false, pABCopterEndPoint());
                 enemyList.Add(someCopterEnemy);
@@ -355,7 +355,7 @@ public class EnemySpawnManager : MonoBehaviour {
         LMC.g_enemyUnitsRemaining += 5;
         for (int i = 0; i < 5; i++)
         {
-            spawnEnemy(0);
+            spawnEnemy(Constants.TROOPER_1);
         }
     }
 	
@@ -390,10 +390,10 @@ public class EnemySpawnManager : MonoBehaviour {
         
 		if(decider < 5) {
 			offsetPosition = Random.Range(0, 10) > 4 ? -1 : 1;
-			returnValue = new Vector3(Random.Range(-50, COMMON_SPAWN_POINT), -1.2f, COMMON_SPAWN_POINT * offsetPosition);
+			returnValue = new Vector3(Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT), -1.2f, COMMON_SPAWN_POINT * offsetPosition);
 		} else {
 			offsetPosition = Random.Range(0, 10) > 4 ? -1 : 1;
-			returnValue = new Vector3(COMMON_SPAWN_POINT * offsetPosition, -1.2f, Random.Range(-50, COMMON_SPAWN_POINT));
+			returnValue = new Vector3(COMMON_SPAWN_POINT * offsetPosition, -1.2f, Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT));
 		}
 
         return returnValue;
@@ -406,10 +406,10 @@ public class EnemySpawnManager : MonoBehaviour {
         
 		if(decider < 5) {
 			offsetPosition = Random.Range(0, 10) > 4 ? -1 : 1;
-			returnValue = new Vector3(Random.Range(-50, COMMON_SPAWN_POINT), 10, COMMON_SPAWN_POINT * offsetPosition);
+			returnValue = new Vector3(Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT), 10, COMMON_SPAWN_POINT * offsetPosition);
 		} else {
 			offsetPosition = Random.Range(0, 10) > 4 ? -1 : 1;
-			returnValue = new Vector3(COMMON_SPAWN_POINT * offsetPosition, 10, Random.Range(-50, COMMON_SPAWN_POINT));
+			returnValue = new Vector3(COMMON_SPAWN_POINT * offsetPosition, 10, Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT));
 		}
 		
         return returnValue;
@@ -421,7 +421,7 @@ public class EnemySpawnManager : MonoBehaviour {
 		int totalCash = mCoptersDestroyed + mTanksDestroyed + mSoldiersDestroyed + (int) (mPlayerHealth * 1.5f);
 		
 		if(levelManagerScript.IsBossLevel()) {
-			totalCash += (int)levelManagerScript.getEnemyHealth(7);
+			totalCash += (int)levelManagerScript.getEnemyHealth(LMC.BOSS);
 		}
 		
 		return totalCash;

@@ -86,7 +86,7 @@ public class TutorialScript : MonoBehaviour
 			GAManager.Instance.LogDesignEvent(AdManager.GA_GameplayTutorial_String);
 
 			FireArrow.SetActive(false);
-			spawnManager.tutorialSpawn(1f,0,2,true,false);
+			spawnManager.tutorialSpawn(1f,Constants.TROOPER_1,2,true,false);
 			break;
 
 		case 2:
@@ -97,9 +97,9 @@ public class TutorialScript : MonoBehaviour
 			break;
 
 		case 3:
-			spawnManager.tutorialSpawn(1f,0,1,false,true);
-			spawnManager.tutorialSpawn(1f,0,3,false,true);
-			spawnManager.tutorialSpawn(1f,0,4,false,true);
+			spawnManager.tutorialSpawn(1f,Constants.TROOPER_1,1,false,true);
+			spawnManager.tutorialSpawn(1f,Constants.TROOPER_1,3,false,true);
+			spawnManager.tutorialSpawn(1f,Constants.TROOPER_1,4,false,true);
 			// The airstrike prompt appears 5 seconds later (through useAirStrike), giving the
 			// three new enemies time to come in.
 			showAirstrikeDialog();
@@ -112,8 +112,8 @@ public class TutorialScript : MonoBehaviour
 			break;
 
 		case 6:
-			spawnManager.tutorialSpawn(2f,0,2,true,true);
-			spawnManager.tutorialSpawn(2f,0,3,true,true);
+			spawnManager.tutorialSpawn(2f,Constants.TROOPER_1,2,true,true);
+			spawnManager.tutorialSpawn(2f,Constants.TROOPER_1,3,true,true);
 			// The crouch prompt is delayed 6 seconds so the two new enemies are on screen first.
 			Invoke("showCrouchDialog",6f);
 			break;
@@ -191,7 +191,7 @@ public class TutorialScript : MonoBehaviour
 		hud.OnResumePressed();
 		// One enemy is spawned here, and the fire prompt follows 2.5 seconds later while it
 		// approaches.
-		spawnManager.tutorialSpawn(0.75f,0,2,true,false);
+		spawnManager.tutorialSpawn(0.75f,Constants.TROOPER_1,2,true,false);
 		Invoke("showfireDialog",2.5f);
 	}
 
@@ -235,7 +235,7 @@ public class TutorialScript : MonoBehaviour
 		moveLeftDialog.SetActive(false);
 		bg.SetActive(false);
 		hud.OnResumePressed();
-		spawnManager.tutorialSpawn(1f,0,0,true,false);
+		spawnManager.tutorialSpawn(1f,Constants.TROOPER_1,0,true,false);
 	}
 
 	public void showAirstrikeDialog(){
