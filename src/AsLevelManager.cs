@@ -135,7 +135,7 @@ public class AsLevelManager {
     /// True once every queued id has been handed out; stays false forever while the counter wraps
     /// back to zero.
     /// </summary>
-    public bool isLastShark() {
+    public bool isLastSpawn() {
         return spawnIdCounter == enemySpawnId.Length;
     }
 	public int getTotalEnemies() {
@@ -267,15 +267,15 @@ public class AsLevelManager {
 	/// Base 1, plus 1 if health is at least 70, plus 2 on a boss level; the range is 1 to 4.
 	/// </summary>
 	public int calculateStagebonus(float healthPercent) {
-		int a =STATCONSTANTS.BONUS_LEVEL_COMPLETION;
+		int bonus =STATCONSTANTS.BONUS_LEVEL_COMPLETION;
 		if(healthPercent >= 70.0f) {
-			a+= STATCONSTANTS.BONUS_GOOD_HEALTH;
+			bonus+= STATCONSTANTS.BONUS_GOOD_HEALTH;
 		}
 		if(IsBossLevel()) {
-			a+= STATCONSTANTS.BONUS_BOSS_LEVEL;
+			bonus+= STATCONSTANTS.BONUS_BOSS_LEVEL;
 		}
 
-		return a;
+		return bonus;
 	}
 
 	public int calculateStageCompletionCash() {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DayNightCycle : MonoBehaviour {
 	public Color[] colors;
-	private int cc=0;
+	private int colorIndex=0;
 	// Use this for initialization
 	void Start () {
 		changeTime();
@@ -13,6 +13,6 @@ public class DayNightCycle : MonoBehaviour {
 		// Picks the tint from the spawn preference.
 		RenderSettings.skybox.SetColor ("_Tint", colors[PreferenceManager.getSpawn() %colors.Length]);
 		// The cycling counter is returned but does not choose the tint.
-		return cc=++cc%colors.Length;
+		return colorIndex=++colorIndex%colors.Length;
 	}
 }

@@ -47,8 +47,8 @@ public class EnemySpawnManager : MonoBehaviour {
     private int rocketJeepSign = 1;
     private int copterSign = 1;
 	private int tankSign = 1;
-    private int spc = 0;
-    private int tpc = 0;
+    private int spawnPointIndex = 0;
+    private int tankSpawnPointIndex = 0;
 	private List <GameObject> spawnPointList;
 	private List<GameObject> tankSpawnPointList;
     private List<GameObject> copterSpawnPointList;
@@ -363,12 +363,12 @@ public class EnemySpawnManager : MonoBehaviour {
 	{
 		// Round-robin over the shuffled list. The counter only grows and overflows after
 		// int.MaxValue calls; an empty list throws.
-		return spawnPointList[spc++ % spawnPointList.Count].transform.position;
+		return spawnPointList[spawnPointIndex++ % spawnPointList.Count].transform.position;
     }
 
     private Vector3 getFixedTankSpawnPoint()
     {
-        return tankSpawnPointList[tpc++ % tankSpawnPointList.Count].transform.position;
+        return tankSpawnPointList[tankSpawnPointIndex++ % tankSpawnPointList.Count].transform.position;
     }
 
     private Vector3 getFixedCopterSpawnPoint() {

@@ -116,8 +116,8 @@ public class EnergyHandler : MonoBehaviour {
 		currentDate=System.DateTime.Now;
 		// The time is stored as DateTime.ToBinary text. With no saved value it defaults to now, so
 		// the first run adds no energy.
-		long tempo = Convert.ToInt64(PlayerPrefs.GetString("sysString",System.DateTime.Now.ToBinary().ToString()));
-		DateTime OldDate = DateTime.FromBinary (tempo);
+		long savedTime = Convert.ToInt64(PlayerPrefs.GetString("sysString",System.DateTime.Now.ToBinary().ToString()));
+		DateTime OldDate = DateTime.FromBinary (savedTime);
 		TimeSpan difference = currentDate.Subtract (OldDate);
 		prevSecElapsed = (float) difference.TotalSeconds;
 	}

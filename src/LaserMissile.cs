@@ -54,14 +54,14 @@ public class LaserMissile : MonoBehaviour {
 	GameObject getTarget() {
 
 		// Sorting by name gives a repeatable target order.
-		var temp = GameObject.FindGameObjectsWithTag("enemy").OrderBy(go => go.name).ToArray();
+		var enemies = GameObject.FindGameObjectsWithTag("enemy").OrderBy(go => go.name).ToArray();
 
-		foreach(var x in temp) {
+		foreach(var x in enemies) {
 
 			Debug.Log("Name:::" + x.name);
 		}
 		
-		if(temp.Length == 0) {
+		if(enemies.Length == 0) {
 
 			return null;	
 		}
@@ -70,15 +70,15 @@ public class LaserMissile : MonoBehaviour {
 		// the second without checking that it is visible; a lone enemy is taken in any case.
 		if (! PreferenceManager.getGameTutorialShowin()) {
 
-			if(temp.Length == 1 || temp[0].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
+			if(enemies.Length == 1 || enemies[0].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
 
-				return temp[0];
+				return enemies[0];
 			}
 			
-			return temp[1];
+			return enemies[1];
 		} else {
 		
-		return getTargetVisible(temp);
+		return getTargetVisible(enemies);
 
 		}
 	}
@@ -87,17 +87,17 @@ public class LaserMissile : MonoBehaviour {
 	/// Scans from the last enemy backward for one on screen; if none is visible, falls back to the
 	/// first.
 	/// </summary>
-	GameObject getTargetVisible(GameObject[] temp) {
+	GameObject getTargetVisible(GameObject[] enemies) {
 
-		for (int i = temp.Length - 1; i > -1; i--) {
+		for (int i = enemies.Length - 1; i > -1; i--) {
 
-			if (temp[i].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
+			if (enemies[i].GetComponent<HealthScript>().renderObject.renderer.isVisible) {
 
-				return temp[i];
+				return enemies[i];
 			}
 		}
 
-		return temp[0];
+		return enemies[0];
 	}
 	
 	void setValueDetails() {

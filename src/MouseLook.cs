@@ -147,7 +147,7 @@ public class MouseLook : MonoBehaviour {
 	public GameObject flare;
 	public BlurEffect blur;
 	private EnemyScript enemy;
-	private float d;
+	private float shotDamage;
 	void Start() {
 		firePosition = new Transform[2];
 		hud = GameObject.FindGameObjectWithTag("Hud").GetComponent<HudScript>();
@@ -454,16 +454,16 @@ public class MouseLook : MonoBehaviour {
 				if(hitObject.name.Equals("Head")){
 					enemy = hit.transform.GetComponent<EnemyScript>();
 					showFireEffect();
-					d = mBulletDamage + Constants.BASE_HEADSHOT_DAMAGE;
-					if(Constants.isKillShot && enemy.health < d && PreferenceManager.getLevelNumber() % 5 != 0 ){
+					shotDamage = mBulletDamage + Constants.BASE_HEADSHOT_DAMAGE;
+					if(Constants.isKillShot && enemy.health < shotDamage && PreferenceManager.getLevelNumber() % 5 != 0 ){
 						float distance = Vector3.Distance(enemy.gameObject.transform.position,transform.position);
 						if(distance > 5){
 							enemy.healthScript.enabled = false;
 							PlayKillShot(hit);
 							Methods.stopSound(enemy.stepsSound);
 						}else{
-							enemy.setDamage(d);
-							if(enemy.health < d && enemy.health > 0 && enemy.gameObject.name.Contains("Soldier")){
+							enemy.setDamage(shotDamage);
+							if(enemy.health < shotDamage && enemy.health > 0 && enemy.gameObject.name.Contains("Soldier")){
 								hud.ShowHeadShot();
 							}
 							if(enemy.gameObject.name.Contains("Soldier") && !Constants.isKillShot){
@@ -471,8 +471,8 @@ public class MouseLook : MonoBehaviour {
 							}
 						}
 					}else{
-						enemy.setDamage(d);
-						if(enemy.health < d && enemy.health > 0 && enemy.gameObject.name.Contains("Soldier")){
+						enemy.setDamage(shotDamage);
+						if(enemy.health < shotDamage && enemy.health > 0 && enemy.gameObject.name.Contains("Soldier")){
 							hud.ShowHeadShot();
 						}
 						if(enemy.gameObject.name.Contains("Soldier") && !Constants.isKillShot){
@@ -483,21 +483,21 @@ public class MouseLook : MonoBehaviour {
 				if(hit.transform.tag.Equals("enemy")){
 					enemy = hit.transform.GetComponent<EnemyScript>();
 					showFireEffect();
-					d= mBulletDamage;
-					if(Constants.isKillShot && enemy.health < d && PreferenceManager.getLevelNumber() % 5 != 0){
+					shotDamage= mBulletDamage;
+					if(Constants.isKillShot && enemy.health < shotDamage && PreferenceManager.getLevelNumber() % 5 != 0){
 						float distance = Vector3.Distance(enemy.gameObject.transform.position,transform.position);
 						if(distance > 5){
 							enemy.healthScript.enabled = false;
 							PlayKillShot(hit);
 							Methods.stopSound(enemy.stepsSound);
 						}else{
-							enemy.setDamage(d);
+							enemy.setDamage(shotDamage);
 							if(enemy.gameObject.name.Contains("Soldier") && !Constants.isKillShot){
 								animateBloodSplat(hit.point);
 							}
 						}
 					}else{
-						enemy.setDamage(d);
+						enemy.setDamage(shotDamage);
 						if(enemy.gameObject.name.Contains("Soldier") && !Constants.isKillShot){
 							animateBloodSplat(hit.point);
 						}
@@ -562,7 +562,7 @@ public class MouseLook : MonoBehaviour {
 	}
 	private void killShotAnimFinish(){
 		if(enemy != null){
-			enemy.setDamage(d);
+			enemy.setDamage(shotDamage);
 			if(enemy.gameObject.name.Contains("Soldier")){
 				animateBloodSplat(hit.point);
 			}

@@ -55,9 +55,9 @@ public class TopBarScript : MonoBehaviour
 		InAppHandler.AdStatusRecieved += AdStatus;
 		updateCashAndGems();
 		updateXp();
-		int x = PreferenceManager.getXpLevel()+1;
-		Methods.AnimateTextRealTime(this,txtLevelCount,0,x,0.2f);
-		txtLevelCount.text = x.ToString();
+		int shownLevel = PreferenceManager.getXpLevel()+1;
+		Methods.AnimateTextRealTime(this,txtLevelCount,0,shownLevel,0.2f);
+		txtLevelCount.text = shownLevel.ToString();
 	}
 
     bool isEnergyBarUpdating;
@@ -402,15 +402,15 @@ public class TopBarScript : MonoBehaviour
 	
 	void updateXp()
 	{
-		int x = PreferenceManager.getPlayerXP() - STATCONSTANTS.getPrevMaxXp();
-		int y = STATCONSTANTS.getCurrentMaxXp() - STATCONSTANTS.getPrevMaxXp();
+		int levelXp = PreferenceManager.getPlayerXP() - STATCONSTANTS.getPrevMaxXp();
+		int levelXpRange = STATCONSTANTS.getCurrentMaxXp() - STATCONSTANTS.getPrevMaxXp();
 		float percent=0;
 		
 		// XP progress within the current level: (XP - previous max) / (current max - previous
-		// max). With XP 150 and bounds 100..300, 50/200 gives a scale of 0.25. If x is zero the
-		// division is skipped.
-		if(x!=0)
-		percent = ((float)x/y);
+		// max). With XP 150 and bounds 100..300, 50/200 gives a scale of 0.25. If levelXp is zero
+		// the division is skipped.
+		if(levelXp!=0)
+		percent = ((float)levelXp/levelXpRange);
 		
 		Vector3 v = xpBar.transform.localScale;
 		xpBar.transform.localScale = new Vector3(percent,v.y,v.z);
