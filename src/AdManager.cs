@@ -288,52 +288,52 @@ public class AdManager
 	/// <summary>
 	/// Picks the first pack whose quantity covers pNeeded, or the last pack if none does. With
 	/// quantities {100, 500, 1000}, a need of 300 gives 500 and a need of 5000 gives 1000. The
-	/// quantity and in-app ID arrays must share indices, and an empty array leaves destLayer at -1.
+	/// quantity and in-app ID arrays must share indices, and an empty array leaves packIndex at -1.
 	/// </summary>
 	public static void showClosestOffer(bool isCoin,int pNeeded)
 	{
-		int destLayer = -1;
+		int packIndex = -1;
 		if(isCoin)
 		{
-			for(int dLayer=0;dLayer<InAppHandler.CoinsQuantityArray.Length;dLayer++)
+			for(int pack=0;pack<InAppHandler.CoinsQuantityArray.Length;pack++)
 			{
-				int quantity = InAppHandler.CoinsQuantityArray[dLayer];
+				int quantity = InAppHandler.CoinsQuantityArray[pack];
 				if(quantity>=pNeeded)
 				{
-					destLayer = dLayer;
+					packIndex = pack;
 					break;
 				}
 				
 			}
-			if(destLayer==-1)
+			if(packIndex==-1)
 			{
-				destLayer = InAppHandler.CoinsQuantityArray.Length - 1; 
+				packIndex = InAppHandler.CoinsQuantityArray.Length - 1; 
 			}
-		Debug.Log("Showing Coin Offer "+ InAppHandler.CoinsQuantityArray[destLayer]+"\t Required Were "+ pNeeded);
-		InAppHandler.showCustomInApp(InAppHandler.CoinsInAppIDArray[destLayer]);
+		Debug.Log("Showing Coin Offer "+ InAppHandler.CoinsQuantityArray[packIndex]+"\t Required Were "+ pNeeded);
+		InAppHandler.showCustomInApp(InAppHandler.CoinsInAppIDArray[packIndex]);
         // Only the coin path appends to promoString and logs it.
-        Constants.promoString = Constants.promoString + ":BuyCoins" + InAppHandler.CoinsQuantityArray[destLayer].ToString();
+        Constants.promoString = Constants.promoString + ":BuyCoins" + InAppHandler.CoinsQuantityArray[packIndex].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent(Constants.promoString);
 
 		return;
 		}
 		
-		for(int dLayer=0;dLayer<InAppHandler.CashQuantityArray.Length;dLayer++)
+		for(int pack=0;pack<InAppHandler.CashQuantityArray.Length;pack++)
 		{
-			int quantity = InAppHandler.CashQuantityArray[dLayer];
+			int quantity = InAppHandler.CashQuantityArray[pack];
 			if(quantity>=pNeeded)
 			{
-				destLayer = dLayer;
+				packIndex = pack;
 				break;
 			}
 			
 		}
-		if(destLayer==-1)
+		if(packIndex==-1)
 			{
-				destLayer = InAppHandler.CashQuantityArray.Length - 1; 
+				packIndex = InAppHandler.CashQuantityArray.Length - 1; 
 			}
-		Debug.Log("Showing Cash Offer "+ InAppHandler.CashQuantityArray[destLayer]+"\t Required Were "+pNeeded);
-		InAppHandler.showCustomInApp(InAppHandler.CashInAppIDArray[destLayer]);
+		Debug.Log("Showing Cash Offer "+ InAppHandler.CashQuantityArray[packIndex]+"\t Required Were "+pNeeded);
+		InAppHandler.showCustomInApp(InAppHandler.CashInAppIDArray[packIndex]);
 	}
 
 	#endregion

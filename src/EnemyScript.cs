@@ -22,7 +22,7 @@ public class EnemyScript : MonoBehaviour
 
 	Transform targetTransform;
 
-	NavMeshAgent self;
+	NavMeshAgent agent;
     float distance;
 
 	public float fireRate;
@@ -103,11 +103,11 @@ public class EnemyScript : MonoBehaviour
 		// The agent lookup, the target and player lookups and the muzzle scale are cached on first
 		// spawn only. Pooled reuse skips them, so target stays null if the first spawn came in a
 		// PointAtoB mission; the player script is looked up in every mission.
-		if (self == null)
+		if (agent == null)
 		{
            
             
-            self = gameObject.GetComponent<NavMeshAgent>();
+            agent = gameObject.GetComponent<NavMeshAgent>();
 
             //if not pointAtoB
             if (Constants.currentMissionType != Constants.MissionType.PointAtoB)
@@ -125,10 +125,10 @@ public class EnemyScript : MonoBehaviour
         
         // A unit with no NavMeshAgent that is neither a plane nor a copter starts no movement
         // routine at all.
-        if (self != null)//if navmesh
+        if (agent != null)//if navmesh
         {
-            self.enabled = true;
-            self.stoppingDistance = stopDistance;
+            agent.enabled = true;
+            agent.stoppingDistance = stopDistance;
             StartCoroutine("moveToTargetNavMesh");
         }
         else//if not navmesh
@@ -168,9 +168,9 @@ public class EnemyScript : MonoBehaviour
 
 					if (distance > stopDistance) 
 					{
-                        if (gameObject.activeSelf && self.enabled)
+                        if (gameObject.activeSelf && agent.enabled)
                         {
-                            self.destination = targetTransform.position;
+                            agent.destination = targetTransform.position;
                         }
 					}
 					else 
@@ -311,11 +311,11 @@ public class EnemyScript : MonoBehaviour
 
     void startFiring()
 	{
-        if (self != null)
+        if (agent != null)
         {
             // The agent is halted so the unit fires from where it stands instead of sliding toward
             // the player.
-            self.Stop();
+            agent.Stop();
         }
 		isFiring = true;
         OnStartingFire();
@@ -411,9 +411,9 @@ public class EnemyScript : MonoBehaviour
             transform.collider.enabled = false;
             stopFiring();
             stopMovement();
-            if (self != null)
+            if (agent != null)
             {
-                self.enabled = false;
+                agent.enabled = false;
             }
             float distance = Vector3.Distance(playerScript.gameObject.transform .position,gameObject.transform.position);
             // Kills from more than 35 units away trigger the distance-shot message.
@@ -438,7 +438,7 @@ public class EnemyScript : MonoBehaviour
 	
 	private void stopMovement()
 	{
-        if (self != null)
+        if (agent != null)
         {
 		    StopCoroutine ("moveToTargetNavMesh");
         }
@@ -568,7 +568,7 @@ public class EnemyScript : MonoBehaviour
         while (!playerScript.isPlayerDead() && isAlive && !Constants.hasGameplayStopped)
         {
             yield return new WaitForEndOfFrame();
-            self.destination = targetTransform.position;
+            agent.destination = targetTransform.position;
 
             // The distance used here is the one measured before this frame's move, so escape is
             // detected one frame late.
@@ -580,7 +580,7 @@ public class EnemyScript : MonoBehaviour
             distance = Vector3.Distance(transform.position, targetTransform.position);
             yield return Methods._sync(this);
         }
-        self.Stop();
+        agent.Stop();
     }
 
     IEnumerator PABmoveToTargetSimple()

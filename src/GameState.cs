@@ -23,12 +23,12 @@ public class GameState : MonoBehaviour
         if (!Application.isEditor) AdManager.ShowPHContent("game_launch");
 
         // The short delay lets this frame finish before the menu scene loads.
-        Invoke("loadGameplayScene", 0.1f);
+        Invoke("loadMenuScene", 0.1f);
     }
 
 
 
-    void loadGameplayScene()
+    void loadMenuScene()
     {
         Methods.LoadScene("Menus");
     }

@@ -67,7 +67,7 @@ public class PlayerScript : MonoBehaviour
 
     float hitTweenTime = 0.12f;
 
-    private NavMeshAgent self;
+    private NavMeshAgent agent;
 
     private bool isShieldEnabled;
 
@@ -94,7 +94,7 @@ public class PlayerScript : MonoBehaviour
 
     void Start()
     {
-        self = GetComponent<NavMeshAgent>();
+        agent = GetComponent<NavMeshAgent>();
     }
 
     public BarricadeScript Barricade
@@ -310,14 +310,14 @@ public class PlayerScript : MonoBehaviour
     IEnumerator moveToNewPosition(Transform targetTransform, EnemySpawnManager spawner)
     {
         // The agent ends disabled. Movement input is off while position and facing are written.
-        self.enabled = true;
+        agent.enabled = true;
         yield return new WaitForSeconds(0.1f);
-        self.enabled = false;
+        agent.enabled = false;
         yield return new WaitForSeconds(0.1f);
-        self.enabled = true;
+        agent.enabled = true;
         controlScript.isMovementDisabled = true;
         transform.position = targetTransform.position;
-        self.enabled = false;
+        agent.enabled = false;
         controlScript.transform.localEulerAngles = Vector3.zero;
         transform.eulerAngles = targetTransform.eulerAngles;
         controlScript.isMovementDisabled = false;
@@ -338,7 +338,7 @@ public class PlayerScript : MonoBehaviour
         }
        
          // updatePlayerDetails uses this spawner, so a move must come first.
-         tempSpawner = spawner;
+         currentSpawner = spawner;
     }
     void setAngleForTutorial()
     {
@@ -348,8 +348,8 @@ public class PlayerScript : MonoBehaviour
     {
         updateStartingHealth();
         controlScript.updateGunAndRate();
-        tempSpawner.gameObject.SetActive(true);
-        tempSpawner.startSpawning();
+        currentSpawner.gameObject.SetActive(true);
+        currentSpawner.startSpawning();
         showGuns();
     }
 
@@ -460,6 +460,6 @@ public class PlayerScript : MonoBehaviour
       sprite.color = new Color(1, 1, 1, 1);
       isFading = false;
   }
-  private EnemySpawnManager tempSpawner;
+  private EnemySpawnManager currentSpawner;
 
 }

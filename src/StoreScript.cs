@@ -611,15 +611,15 @@ public class StoreScript : MonoBehaviour
 		// purchase, so it climbs with every level.
 		if (SelectedGun != -1)
 		{
-			int gemsRequired = 0;
+			int upgradePrice = 0;
 			if (SelectedGun == 1)
 			{
 				// Gun 1 has no unlock check here; it is treated as always owned.
 				btnBuy.SetActive(false);
-				gemsRequired = getGunUpgradePrice(SelectedGun);
-				if (PreferenceManager.getPlayerCash() >= gemsRequired)
+				upgradePrice = getGunUpgradePrice(SelectedGun);
+				if (PreferenceManager.getPlayerCash() >= upgradePrice)
 				{
-					PreferenceManager.decrementPlayerCash(gemsRequired);
+					PreferenceManager.decrementPlayerCash(upgradePrice);
 					PreferenceManager.upgradeAirGunRate1(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 					if (PreferenceManager.getStoreTutorialShown())
 					{
@@ -640,7 +640,7 @@ public class StoreScript : MonoBehaviour
 				else
 				{
 					Constants.CashSelected = true;
-					int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+					int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 					topBar.showCashDirect(cashRequired);
 				}
 			}
@@ -649,11 +649,11 @@ public class StoreScript : MonoBehaviour
 				// Locked guns are ignored here; they must first be bought through OnBuy.
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate2(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -667,7 +667,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -676,11 +676,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate3(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -694,7 +694,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -703,11 +703,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate4(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -722,7 +722,7 @@ public class StoreScript : MonoBehaviour
 					{
 						
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -731,11 +731,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate5(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -749,7 +749,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -758,11 +758,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate6(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -776,7 +776,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -785,11 +785,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate7(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -803,7 +803,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -812,11 +812,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate8(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -830,7 +830,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -839,11 +839,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate9(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -857,7 +857,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -866,11 +866,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate10(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -884,7 +884,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
@@ -893,11 +893,11 @@ public class StoreScript : MonoBehaviour
 			{
 				if (PreferenceManager.getIsGunUnLocked(SelectedGun))
 				{
-					gemsRequired = getGunUpgradePrice(SelectedGun);
-					if (PreferenceManager.getPlayerCash() >= gemsRequired)
+					upgradePrice = getGunUpgradePrice(SelectedGun);
+					if (PreferenceManager.getPlayerCash() >= upgradePrice)
 					{
 						btnBuy.SetActive(false);
-						PreferenceManager.decrementPlayerCash(gemsRequired);
+						PreferenceManager.decrementPlayerCash(upgradePrice);
 						PreferenceManager.upgradeAirGunRate11(STATCONSTANTS.GunLevelStep[SelectedGun - 1]);
 						if (PreferenceManager.getStoreTutorialShown())
 						{
@@ -911,7 +911,7 @@ public class StoreScript : MonoBehaviour
 					else
 					{
 						Constants.CashSelected = true;
-						int cashRequired = gemsRequired - PreferenceManager.getPlayerCash();
+						int cashRequired = upgradePrice - PreferenceManager.getPlayerCash();
 						topBar.showCashDirect(cashRequired);
 					}
 				}
