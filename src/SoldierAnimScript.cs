@@ -17,11 +17,6 @@ public class SoldierAnimScript : MonoBehaviour {
 
     public void setAnimState(SoldierStates pState)
     {
-        setAnimState((int)pState);
-    }
-
-    public void setAnimState(int pState)
-    {
-        animator.SetInteger("State", pState);
+        animator.SetInteger("State", (int)pState);
     }
 }
