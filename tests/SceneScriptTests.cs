@@ -72,10 +72,9 @@ public class SceneScriptTests
 	}
 
 	// The player's Canon (MouseLook.Gun) with the saved gun damage, each shot after its start
-	// delay: a homing shot at the first
-	// enemy and a straight shot at an enemy's body each hit once and leave a shrinking explosion,
-	// bullet and explosion going back to their pools; a straight shot that meets nothing comes
-	// back after 3 s. Every shot reuses the one pooled bullet.
+	// delay: a homing shot at the first enemy and a straight shot at an enemy's body each hit once
+	// and leave a shrinking explosion, bullet and explosion going back to their pools; a straight
+	// shot that meets nothing comes back after 3 s. Every shot reuses the one pooled bullet.
 	[Fact]
 	public void CanonBulletsFlyExplodeAndReturnToThePool()
 	{
